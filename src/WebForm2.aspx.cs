@@ -1,0 +1,26 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+namespace DsmsWebProject
+{
+    namespace manage
+    {
+        namespace YJWLOut
+        {
+            public class WebForm2 : System.Web.UI.Page
+            {
+                protected HtmlForm form1;
+
+                protected void Page_Load(object sender, EventArgs e)
+                {
+
+                }
+            }
+        }
+    }
+}

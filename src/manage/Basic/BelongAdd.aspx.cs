@@ -1,0 +1,118 @@
+using System;
+using System.Data;
+
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using DsmsWebProject.common;
+
+namespace DsmsWebProject.manage.Basic
+{
+    public class BelongAdd : System.Web.UI.Page
+    {
+        protected HtmlForm form1;
+        protected TextBox TextBoxGroup;
+        protected TextBox TextBoxMs;
+        protected DropDownList DropDownListDEPT;
+        protected DropDownList DropDownListColl;
+        protected Button ButtonSave;
+        protected GridView GridView1;
+        private String SearchStr
+        {
+            get
+            {
+                object strSearch = this.ViewState["SearchStr"];
+                return ((strSearch == null) ? string.Empty : strSearch.ToString());
+            }
+            set
+            {
+                this.ViewState["SearchStr"] = value;
+            }
+        }
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack)
+            {
+                BindGroup();
+
+            }
+        }
+        protected void ButtonSave_Click(object sender, EventArgs e)
+        {
+            string BELONGID = TextBoxGroup.Text;
+            string studentName = TextBoxMs.Text;
+            string COLLID = DropDownListColl.SelectedValue;
+            string deptid = DropDownListDEPT.SelectedValue;
+            string strSql = "insert into belong(belongid,belong,blcoll,deptid,univerid) " +
+                                "values('" + BELONGID.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "','" + COLLID.Replace("'", "''") + "','" + deptid.Replace("'", "''") + "','100')";
+            try
+            {
+                DataAccess.ExecuteCmd(strSql);
+            }
+            catch
+            {
+                DataAccess.Message(this, "操作失败!");
+            }
+            finally
+            {
+                DataAccess.Message(this, "操作成功!");
+                BindGroup();
+            }
+        }
+
+        private void BindGroup()
+        {
+            string strSql = "select * from coll ";
+            DataTable tableName = DataAccess.GetDataTable(strSql);
+            DropDownListColl.DataValueField = "collid";
+            DropDownListColl.DataTextField = "coll";
+            DropDownListColl.DataSource = tableName;
+            DropDownListColl.DataBind();
+
+            string sqlstr = "select * from department ";
+            DataTable table = DataAccess.GetDataTable(sqlstr);
+            DropDownListDEPT.DataValueField = "deptid";
+            DropDownListDEPT.DataTextField = "dept";
+            DropDownListDEPT.DataSource = table;
+            DropDownListDEPT.DataBind();
+            SearchStr = "select a.*,b.coll,t.dept from belong a,department t,coll b where a.deptid=t.deptid and a.blcoll=b.collid and t.collid=b.collid" ;
+            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataBind();
+        }
+
+        protected void GridView1_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
+        {
+            HiddenField HidId = (HiddenField)GridView1.Rows[e.NewSelectedIndex].FindControl("HidId");
+            TextBox txtDate = (TextBox)GridView1.Rows[e.NewSelectedIndex].FindControl("mDate");
+
+            try
+            {
+                string HidIdf = HidId.Value;
+                string txtDatef = txtDate.Text;
+                string strSql = "update belong set belong='" + txtDatef.Replace("'", "''") + "'  where belongid='" + HidIdf.Replace("'", "''") + "' ";
+                DataAccess.ExecuteCmd(strSql);
+                BindGroup();
+
+            }
+            catch
+            {
+                DataAccess.Message(this, "操作失败!");
+            }
+        }
+        protected void GridView1_RowDataBound(object sender, System.Web.UI.WebControls.GridViewRowEventArgs e)
+        {
+            if (e.Row.RowType == DataControlRowType.DataRow)
+            {
+                HyperLink hlName = (HyperLink)e.Row.FindControl("hlBillNo");
+                ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
+                DataRowView drv = (DataRowView)e.Row.DataItem;
+                HiddenField HidId = (HiddenField)e.Row.FindControl("HidId");
+                string SaleCode = HidId.Value.ToString();
+                btnCheck.ImageUrl = "~/manage/images/success.gif";
+            }
+        }
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Data;
+
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using DsmsWebProject.common;
+
+namespace DsmsWebProject.manage.Basic
+{
+    public class CollAdd : System.Web.UI.Page
+    {
+        protected HtmlForm form1;
+        protected TextBox TextBoxGroup;
+        protected TextBox TextBoxMs;
+        protected Button ButtonSave;
+        protected GridView GridView1;
+        private String SearchStr
+        {
+            get
+            {
+                object strSearch = this.ViewState["SearchStr"];
+                return ((strSearch == null) ? string.Empty : strSearch.ToString());
+            }
+            set
+            {
+                this.ViewState["SearchStr"] = value;
+            }
+        }
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack)
+            {
+                BindGroup();
+
+            }
+        }
+        protected void ButtonSave_Click(object sender, EventArgs e)
+        {
+            string schid = TextBoxGroup.Text;
+            string studentName = TextBoxMs.Text;
+            string strSql = "insert into coll(collid,coll) values('" + schid.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "')";
+            try
+            {
+                DataAccess.ExecuteCmd(strSql);
+            }
+            catch
+            {
+                DataAccess.Message(this, "操作失败!");
+            }
+            finally
+            {
+                DataAccess.Message(this, "操作成功!");
+                BindGroup();
+            }
+        }
+
+        private void BindGroup()
+        {
+           SearchStr = "select * from coll" ;
+            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataBind();
+        }
+
+        protected void GridView1_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
+        {
+            HiddenField HidId = (HiddenField)GridView1.Rows[e.NewSelectedIndex].FindControl("HidId");
+            TextBox txtDate = (TextBox)GridView1.Rows[e.NewSelectedIndex].FindControl("mDate");
+
+            try
+            {
+                string HidIdf = HidId.Value;
+                string txtDatef = txtDate.Text;
+                string strSql = "update coll set coll='" + txtDatef.Replace("'", "''") + "'  where collid='" + HidIdf.Replace("'", "''") + "' ";
+                DataAccess.ExecuteCmd(strSql);
+                BindGroup();
+
+            }
+            catch
+            {
+                DataAccess.Message(this, "操作失败!");
+            }
+        }
+        protected void GridView1_RowDataBound(object sender, System.Web.UI.WebControls.GridViewRowEventArgs e)
+        {
+            if (e.Row.RowType == DataControlRowType.DataRow)
+            {
+                HyperLink hlName = (HyperLink)e.Row.FindControl("hlBillNo");
+                ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
+                DataRowView drv = (DataRowView)e.Row.DataItem;
+                HiddenField HidId = (HiddenField)e.Row.FindControl("HidId");
+                string SaleCode = HidId.Value.ToString();
+            }
+        }
+    }
+}

@@ -1,0 +1,217 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using DsmsWebProject.common;
+
+namespace DsmsWebProject.manage.Basic
+{
+    public partial class TypeAdd : System.Web.UI.Page
+    {
+        private string SearchStr
+        {
+            get
+            {
+                return this.ViewState["SearchStr"] == null ? string.Empty : this.ViewState["SearchStr"].ToString();
+            }
+            set
+            {
+                this.ViewState["SearchStr"] = value;
+            }
+        }
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack)
+            {
+                SearchStr = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE ";
+                Bindall();
+                BindBigType();
+            }
+          
+        }
+        protected void ButtonBigAdd_Click(object sender, EventArgs e)
+        {
+            string code = TextBoxBcode.Text.Trim().ToUpper();
+            string name = TextBoxBdesc.Text.Trim().ToUpper();
+            string bz = TextBoxBz.Text.Trim();
+            string strsql = "insert into SPTES_DICTIONARYTYPE values('" + code.Replace("'", "''") + "','" + name.Replace("'", "''") + "','" + bz.Replace("'", "''") + "')";
+            try
+            {
+                DataAccess.ExecuteCmd(strsql);
+            }
+            catch
+            {
+                DataAccess.Message(this, "操作失败!");
+            }
+            finally
+            {
+                BindBigType();
+            }
+        }
+        protected void BtnSmallTypeAdd_Click(object sender, EventArgs e)
+        {
+            string fapber = TextBoxScode.Text.Trim().ToUpper();
+            string name = TextBoxSdesc.Text.Trim().ToUpper();
+            string bz = TextBoxBz0.Text;
+            string leveid = "";
+            try
+            {
+                leveid = DropDownList1.SelectedValue;
+            }
+            catch { return; }
+            string strsql = "insert into SPTES_DICTIONARYITEM(TYPECODE,itemcode,ITEMNAME,ITEMDESC) values('" + leveid.Replace("'", "''") + "','" + fapber.Replace("'", "''") + "','" + name.Replace("'", "''") + "','" + bz.Replace("'", "''") + "')";
+            try
+            {
+                DataAccess.ExecuteCmd(strsql);
+            }
+            catch
+            {
+                DataAccess.Message(this, "操作失败!");
+            }
+
+            finally
+            {
+                SearchStr = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE and t.TYPECODE='" + leveid.Replace("'", "''") + "'";
+                Bindall();
+            }
+            
+           
+        }
+        private void Bindall()
+       {
+           DataTable dt = DataAccess.GetDataTable(SearchStr);
+           GridView1.DataSource = dt;
+           GridView1.DataBind();
+       }
+        private void BindBigType()
+        {
+            string strsql = "select * from SPTES_DICTIONARYTYPE t";
+            DataTable dt = DataAccess.GetDataTable(strsql);
+            
+            DropDownList1.DataValueField = "TYPECODE";
+            DropDownList1.DataTextField = "TYPENAME";
+            DropDownList1.DataSource = dt;
+            DropDownList1.DataBind();
+        
+        }
+        protected void GridView1_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
+        {
+            HiddenField HidId = (HiddenField)GridView1.Rows[e.NewSelectedIndex].FindControl("HidId");
+            TextBox mITEMNAME = (TextBox)GridView1.Rows[e.NewSelectedIndex].FindControl("mITEMNAME");
+            HiddenField Hidtypecode = (HiddenField)GridView1.Rows[e.NewSelectedIndex].FindControl("Hidtypecode");
+            TextBox mBz = (TextBox)GridView1.Rows[e.NewSelectedIndex].FindControl("mBz");
+            try
+            {
+                string strname = mITEMNAME.Text.Trim();
+                string strid = HidId.Value;
+                string strleviid = Hidtypecode.Value;
+                string strbz = mBz.Text.Trim();
+                if (strname != "" && strname != null)
+                {
+
+                    string strsql = "update SPTES_DICTIONARYITEM set itemname='" + strname.Replace("'", "''") + "',ITEMDESC='" + strbz.Replace("'", "''") + "'  where itemcode='" + strid.Replace("'", "''") + "' and  TYPECODE='" + strleviid.Replace("'", "''") + "'";
+                    try
+                    {
+                        DataAccess.ExecuteCmd(strsql);
+                    }
+                    catch
+                    {
+                        DataAccess.Message(this, "操作失败!");
+                    }
+                    finally
+                    {
+                      
+                    }
+                }
+                else
+                {
+
+                    string strsql = "delete SPTES_DICTIONARYITEM where TYPECODE='" + strleviid.Replace("'", "''") + "'  and itemcode='" + strid.Replace("'", "''") + "'";
+                    try
+                    {
+                        DataAccess.ExecuteCmd(strsql);
+                    }
+                    catch
+                    {
+                        DataAccess.Message(this, "操作失败!");
+                    }
+                    finally
+                    {
+                      
+                    }
+                }
+                Bindall();
+            }
+            catch
+            { 
+            }
+        }
+        protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
+        {
+            if (e.Row.RowType == DataControlRowType.DataRow)
+            {
+                HyperLink hlBillNo = (HyperLink)e.Row.FindControl("hlBillNo");
+                ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
+                System.Data.DataRowView myRow = (System.Data.DataRowView)e.Row.DataItem;
+
+                HiddenField m_ID = (HiddenField)e.Row.FindControl("HidId");
+                string strId = m_ID.Value.ToString();
+            }
+        }
+        protected void ButtonQry_Click(object sender, EventArgs e)
+        {
+            string SearchStr = TextBoxScode.Text.Trim().ToUpper();
+            string SearchStr0 = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE";
+
+         
+            string schoolId = "";
+            try
+            {
+                schoolId = DropDownList1.SelectedValue;
+            }
+            catch { }
+          
+            if (schoolId != "" && schoolId != null)
+            {
+                SearchStr0 += "  and t.TYPECODE like '%" + schoolId.Replace("'", "''") + "%'";
+            }
+            if (TextBoxScode.Text != "" && TextBoxScode.Text != null)
+            {
+                SearchStr0 += "  and t.itemcode like '%" + SearchStr.Replace("'", "''") + "%'";
+            }
+            string txtName = TextBoxSdesc.Text.Trim();
+            if (TextBoxSdesc.Text != "" && TextBoxSdesc.Text != null)
+            {
+                SearchStr0 += "  and t.itemname like '%" + txtName.Replace("'", "''") + "%'";
+            }
+
+
+            this.SearchStr = SearchStr0;
+            Bindall();
+        }
+
+        protected void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            string SearchStr0 = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE";
+            string schoolId = "";
+            try
+            {
+                schoolId = DropDownList1.SelectedValue;
+            }
+            catch
+            { }
+            if (schoolId != "" && schoolId != null)
+            {
+                SearchStr0 += "  and t.TYPECODE like '%" + schoolId.Replace("'", "''") + "%'";
+            }
+        
+
+            this.SearchStr = SearchStr0;
+            Bindall();
+        }
+    }
+}
