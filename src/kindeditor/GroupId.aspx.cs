@@ -40,15 +40,15 @@ namespace kindeditor
 
             try
             {
-                DataAccess.ExecuteCmd(sql);
+                SqlServerHelper.ExecuteCmd(sql);
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
             finally
             {
-                DataAccess.Message(this, "操作成功!");
+                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
 
             }
@@ -71,7 +71,7 @@ namespace kindeditor
         private void BindGroup()
         {
             SearchStr = "select * from USER_GROUP";
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
         }
 
@@ -86,12 +86,12 @@ namespace kindeditor
                 string itemName = mDate.Text;
                 string itemMs = mDs.Text;
                 string sql = "update USER_GROUP set GROUPNAME='" + itemName.Replace("'", "''") + "',GDESC='" + itemMs.Replace("'", "''") + "'  where ID=" + itemCode + " ";
-                DataAccess.ExecuteCmd(sql);
+                SqlServerHelper.ExecuteCmd(sql);
                 BindGroup();
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
         }
 

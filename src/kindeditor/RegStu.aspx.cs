@@ -35,7 +35,7 @@ namespace kindeditor
 
 
                 string sql = "select * from student ";
-                DataTable dt = DataAccess.GetDataTable(sql);
+                DataTable dt = SqlServerHelper.GetDataTable(sql);
                 GridViewNew.DataSource = dt;
                 GridViewNew.DataBind();
 
@@ -60,7 +60,7 @@ namespace kindeditor
         private void Bindall(string code)
         {
             string sql02 = "select * from student where stid='" + code.Replace("'", "''") + "'";
-            DataTable dt = DataAccess.GetDataTable(sql02);
+            DataTable dt = SqlServerHelper.GetDataTable(sql02);
             GridViewNew.DataSource = dt;
             GridViewNew.DataBind();
 
@@ -92,10 +92,10 @@ namespace kindeditor
 
 
             string sql03 = "select count(*) from student where  stid='" + sid.Replace("'", "''") + "'";
-            int rcount = int.Parse(DataAccess.RunSqlReturn(sql03));
+            int rcount = int.Parse(SqlServerHelper.RunSqlReturn(sql03));
             if (rcount > 0)
             {
-                DataAccess.Message(this, "登录号有重复，请更换一个登陆号!");
+                SqlServerHelper.Message(this, "登录号有重复，请更换一个登陆号!");
                 return;
             }
 
@@ -104,13 +104,13 @@ namespace kindeditor
                 string sql = "insert into student([stid],[stname],[tel],[pwd],[email],[sex]) values('" + sid.Replace("'", "''") + "','" + sname.Replace("'", "''") + "','" + ftel.Replace("'", "''") + "','" + fpwd.Replace("'", "''") + "','" + femail.Replace("'", "''") + "','" + fbathcode.Replace("'", "''") + "')";
                 try
                 {
-                    DataAccess.ExecuteCmd(sql);
+                    SqlServerHelper.ExecuteCmd(sql);
                     Session["user"] = sid;//保存登陆id
                 }
                 catch
                 {
 
-                    DataAccess.Message(this, "操作失败!");
+                    SqlServerHelper.Message(this, "操作失败!");
                 }
                 finally
                 {

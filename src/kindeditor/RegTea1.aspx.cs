@@ -45,7 +45,7 @@ namespace kindeditor
         {
             String strSQLGroup = "select * from USER_GROUP  ";
 
-            DropDownListGroup.DataSource = DataAccess.GetDataTable(strSQLGroup);
+            DropDownListGroup.DataSource = SqlServerHelper.GetDataTable(strSQLGroup);
             DropDownListGroup.DataTextField = "GROUPNAME";
             DropDownListGroup.DataValueField = "id";
             DropDownListGroup.DataBind();
@@ -58,7 +58,7 @@ namespace kindeditor
 
             strsql = "select * from SPTES_DICTIONARYITEM where TYPECODE='SUB'";
 
-            dt = DataAccess.GetDataTable(strsql);
+            dt = SqlServerHelper.GetDataTable(strsql);
 
             DropDownListKm.DataValueField = "itemcode";
             DropDownListKm.DataTextField = "ITEMNAME";
@@ -70,7 +70,7 @@ namespace kindeditor
         private void BindTeacher()
         {
 
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
         }
 
@@ -91,20 +91,20 @@ namespace kindeditor
                 if (itemName != "" && itemName != null)
                 {
                     string sql = "update Teacher set SUR_GROUP=" + itemJSX + ",tname='" + itemName.Replace("'", "''") + "'  where ID=" + itemCode + " ";
-                    DataAccess.ExecuteCmd(sql);
+                    SqlServerHelper.ExecuteCmd(sql);
                     BindTeacher();
                 }
                 else
                 {
                     string sql = "delete from Teacher where  ID=" + itemCode;
-                    DataAccess.ExecuteCmd(sql);
-                    DataAccess.Message(this, "删除成功!");
+                    SqlServerHelper.ExecuteCmd(sql);
+                    SqlServerHelper.Message(this, "删除成功!");
                 }
                 BindTeacher();
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
         }
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
@@ -130,7 +130,7 @@ namespace kindeditor
         {
 
 
-            DataSet ds = DataAccess.GetDataSet("select * from USER_GROUP ");
+            DataSet ds = SqlServerHelper.GetDataSet("select * from USER_GROUP ");
 
             return ds;
 
@@ -140,7 +140,7 @@ namespace kindeditor
         {
 
 
-            DataSet ds = DataAccess.GetDataSet("select * from course  ");
+            DataSet ds = SqlServerHelper.GetDataSet("select * from course  ");
 
             return ds;
 
@@ -186,18 +186,18 @@ namespace kindeditor
             int i = 0;
 
             //审核该老师是否已经存在
-            i = int.Parse(DataAccess.RunSqlReturn("select count(*) from teacher where GH='" + Number.Replace("'", "''") + "'"));
+            i = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where GH='" + Number.Replace("'", "''") + "'"));
             if (i > 0)
             {
-                DataAccess.Message(this, "手机号重复，请认真审核!");
+                SqlServerHelper.Message(this, "手机号重复，请认真审核!");
             }
             else
             {
                 //审核教师名称是否重复
-                i = int.Parse(DataAccess.RunSqlReturn("select count(*) from teacher where tname='" + SName.Replace("'", "''") + "'"));
+                i = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where tname='" + SName.Replace("'", "''") + "'"));
                 if (i > 0)
                 {
-                    DataAccess.Message(this, "名字重复，请认真审核!");
+                    SqlServerHelper.Message(this, "名字重复，请认真审核!");
 
                 }
                 if (!SSubject.Equals("-请选择-"))
@@ -206,22 +206,22 @@ namespace kindeditor
                 }
                 else
                 {
-                    DataAccess.Message(this, "请选择科目!");
+                    SqlServerHelper.Message(this, "请选择科目!");
                     return;
                 }
                 try
                 {
-                    DataAccess.ExecuteCmd(sql);
+                    SqlServerHelper.ExecuteCmd(sql);
 
                 }
                 catch
                 {
 
-                    DataAccess.Message(this, "操作失败!");
+                    SqlServerHelper.Message(this, "操作失败!");
                 }
                 finally
                 {
-                    DataAccess.Message(this, "操作成功!");
+                    SqlServerHelper.Message(this, "操作成功!");
                     SearchStr = "select * from teacher where GH='" + Number.Replace("'", "''") + "'";
                     BindTeacher();
                 }

@@ -38,7 +38,7 @@ namespace kindeditor
         private void Bindall()
         {
 
-            GridViewNew.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridViewNew.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridViewNew.DataBind();
 
         }//绑定详细表的信息

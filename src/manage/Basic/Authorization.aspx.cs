@@ -34,7 +34,7 @@ namespace DsmsWebProject.manage.Basic
         {
             string strSql = "";
             strSql = "select t.ID,t.GROUPNAME from USER_GROUP t ";
-            DataSet objDataSet = DataAccess.GetDataSet(strSql);
+            DataSet objDataSet = SqlServerHelper.GetDataSet(strSql);
             DropDownListGroup.DataTextField = "GROUPNAME";
             DropDownListGroup.DataValueField = "ID";
             DropDownListGroup.DataSource = objDataSet.Tables[0];
@@ -43,7 +43,7 @@ namespace DsmsWebProject.manage.Basic
         private void BindMenu()
         {
             string strSql = "select * from menu order by AUTHORITYNAME";
-            DataSet objDataSet = DataAccess.GetDataSet(strSql);
+            DataSet objDataSet = SqlServerHelper.GetDataSet(strSql);
             DataView dv = objDataSet.Tables[0].DefaultView;
             GridView1.DataSource = dv;
             GridView1.DataBind();
@@ -51,7 +51,7 @@ namespace DsmsWebProject.manage.Basic
         private void BindMenu2(string Vtype)
         {
             string strSql = "select * from menu where typeid='" + (Vtype == null ? null : Vtype.Replace("'", "''")) + "' order by AUTHORITYNAME";
-            DataSet objDataSet = DataAccess.GetDataSet(strSql);
+            DataSet objDataSet = SqlServerHelper.GetDataSet(strSql);
             DataView dv = objDataSet.Tables[0].DefaultView;
             GridView1.DataSource = dv;
             GridView1.DataBind();
@@ -59,7 +59,7 @@ namespace DsmsWebProject.manage.Basic
         private void BindGroupMenu()
         {
             string strSql = "select * from groupmenu where groupid ='" + DropDownListGroup.SelectedValue.ToString().Replace("'", "''") + "'";
-            DataSet objDataSet = DataAccess.GetDataSet(strSql);
+            DataSet objDataSet = SqlServerHelper.GetDataSet(strSql);
             DataView dv = objDataSet.Tables[0].DefaultView;
             GridView2.DataSource = dv;
             GridView2.DataBind();
@@ -88,7 +88,7 @@ namespace DsmsWebProject.manage.Basic
                     string englishname = GridView1.Rows[i].Cells[5].Text;//等于menu种的englishname
                     string engtype = GridView1.Rows[i].Cells[6].Text;
 
-                    if (int.Parse(DataAccess.RunSqlReturn("select count(*) from GROUPMENU  where GROUPID='" + GroupID.Replace("'", "''") + "' and AUTHORITYID='" + AUTHORITYID.Replace("'", "''") + "'")) < 1)
+                    if (int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from GROUPMENU  where GROUPID='" + GroupID.Replace("'", "''") + "' and AUTHORITYID='" + AUTHORITYID.Replace("'", "''") + "'")) < 1)
                     {
                         strSql = "insert into GROUPMENU(GROUPID,WEBURL,AUTHORITYNAME,AUTHORITYID,Englishname,MENUTYPE,Engtype)  VALUES('" + GroupID.Replace("'", "''") + "','" + WEBURL.Replace("'", "''") + "','" + AUTHORITYNAME.Replace("'", "''") + "', '" + AUTHORITYID.Replace("'", "''") + "','" + TARGET.Replace("'", "''") + "','" + englishname.Replace("'", "''") + "','" + engtype.Replace("'", "''") + "')";
                     }
@@ -99,15 +99,15 @@ namespace DsmsWebProject.manage.Basic
                 }
                 try
                 {
-                    DataAccess.ExecuteCmd(strSql);
+                    SqlServerHelper.ExecuteCmd(strSql);
                 }
                 catch
                 {
-                    DataAccess.Message(this, "操作失败!");
+                    SqlServerHelper.Message(this, "操作失败!");
                 }
                 finally
                 {
-                    DataAccess.Message(this, "操作成功!");
+                    SqlServerHelper.Message(this, "操作成功!");
                     BindGroupMenu();
                 }
             }
@@ -137,7 +137,7 @@ namespace DsmsWebProject.manage.Basic
                 {
                     string AUTHORITYID = GridView2.Rows[i].Cells[4].Text;
                     strSql = "delete from groupmenu  where ID ='" + AUTHORITYID.Replace("'", "''") + "'  ";
-                    DataAccess.ExecuteCmd(strSql);
+                    SqlServerHelper.ExecuteCmd(strSql);
 
                 }
                 try
@@ -145,11 +145,11 @@ namespace DsmsWebProject.manage.Basic
                 }
                 catch
                 {
-                    DataAccess.Message(this, "操作失败!");
+                    SqlServerHelper.Message(this, "操作失败!");
                 }
                 finally
                 {
-                    DataAccess.Message(this, "操作成功!");
+                    SqlServerHelper.Message(this, "操作成功!");
                 }
             }
             CheckNone_G2();

@@ -50,15 +50,15 @@ namespace DsmsWebProject.manage.Basic
                                 "values('" + BELONGID.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "','" + COLLID.Replace("'", "''") + "','" + deptid.Replace("'", "''") + "','100')";
             try
             {
-                DataAccess.ExecuteCmd(strSql);
+                SqlServerHelper.ExecuteCmd(strSql);
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
             finally
             {
-                DataAccess.Message(this, "操作成功!");
+                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
             }
         }
@@ -66,20 +66,20 @@ namespace DsmsWebProject.manage.Basic
         private void BindGroup()
         {
             string strSql = "select * from coll ";
-            DataTable tableName = DataAccess.GetDataTable(strSql);
+            DataTable tableName = SqlServerHelper.GetDataTable(strSql);
             DropDownListColl.DataValueField = "collid";
             DropDownListColl.DataTextField = "coll";
             DropDownListColl.DataSource = tableName;
             DropDownListColl.DataBind();
 
             string sqlstr = "select * from department ";
-            DataTable table = DataAccess.GetDataTable(sqlstr);
+            DataTable table = SqlServerHelper.GetDataTable(sqlstr);
             DropDownListDEPT.DataValueField = "deptid";
             DropDownListDEPT.DataTextField = "dept";
             DropDownListDEPT.DataSource = table;
             DropDownListDEPT.DataBind();
             SearchStr = "select a.*,b.coll,t.dept from belong a,department t,coll b where a.deptid=t.deptid and a.blcoll=b.collid and t.collid=b.collid" ;
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
         }
 
@@ -93,13 +93,13 @@ namespace DsmsWebProject.manage.Basic
                 string HidIdf = HidId.Value;
                 string txtDatef = txtDate.Text;
                 string strSql = "update belong set belong='" + txtDatef.Replace("'", "''") + "'  where belongid='" + HidIdf.Replace("'", "''") + "' ";
-                DataAccess.ExecuteCmd(strSql);
+                SqlServerHelper.ExecuteCmd(strSql);
                 BindGroup();
 
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
         }
         protected void GridView1_RowDataBound(object sender, System.Web.UI.WebControls.GridViewRowEventArgs e)

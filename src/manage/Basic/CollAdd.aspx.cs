@@ -45,15 +45,15 @@ namespace DsmsWebProject.manage.Basic
             string strSql = "insert into coll(collid,coll) values('" + schid.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "')";
             try
             {
-                DataAccess.ExecuteCmd(strSql);
+                SqlServerHelper.ExecuteCmd(strSql);
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
             finally
             {
-                DataAccess.Message(this, "操作成功!");
+                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
             }
         }
@@ -61,7 +61,7 @@ namespace DsmsWebProject.manage.Basic
         private void BindGroup()
         {
            SearchStr = "select * from coll" ;
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
         }
 
@@ -75,13 +75,13 @@ namespace DsmsWebProject.manage.Basic
                 string HidIdf = HidId.Value;
                 string txtDatef = txtDate.Text;
                 string strSql = "update coll set coll='" + txtDatef.Replace("'", "''") + "'  where collid='" + HidIdf.Replace("'", "''") + "' ";
-                DataAccess.ExecuteCmd(strSql);
+                SqlServerHelper.ExecuteCmd(strSql);
                 BindGroup();
 
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
         }
         protected void GridView1_RowDataBound(object sender, System.Web.UI.WebControls.GridViewRowEventArgs e)

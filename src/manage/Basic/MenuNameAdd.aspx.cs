@@ -52,15 +52,15 @@ namespace DsmsWebProject.manage.Basic
                 +engtype+"')";
             try
             {
-                DataAccess.ExecuteCmd(strSql);
+                SqlServerHelper.ExecuteCmd(strSql);
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
             finally
             {
-                DataAccess.Message(this, "操作成功!");
+                SqlServerHelper.Message(this, "操作成功!");
                 BindStudent();
             }
         }
@@ -103,7 +103,7 @@ namespace DsmsWebProject.manage.Basic
         private void BindStudent()
         {
             SearchStr = "select * from menu " ;
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
         }
     }

@@ -52,20 +52,20 @@ namespace DsmsWebProject.manage.Basic
         private void Bindall(string code)
         {
             string strSql = "select * from student where sid='" + code.Replace("'", "''") + "'";
-            DataTable dTable = DataAccess.GetDataTable(strSql);
+            DataTable dTable = SqlServerHelper.GetDataTable(strSql);
             GridViewNew.DataSource = dTable;
             GridViewNew.DataBind();
         }
         private void bindBANJI()
         {
             string strSql = "select * from coll ";
-            DataTable tableName = DataAccess.GetDataTable(strSql);
+            DataTable tableName = SqlServerHelper.GetDataTable(strSql);
             DropDownListColl.DataValueField = "collid";
             DropDownListColl.DataTextField = "coll";
             DropDownListColl.DataSource = tableName;
             DropDownListColl.DataBind();
             string sqlstr = "select * from belong ";
-            DataTable table = DataAccess.GetDataTable(sqlstr);
+            DataTable table = SqlServerHelper.GetDataTable(sqlstr);
             DropDownListBelong.DataValueField = "belongid";
             DropDownListBelong.DataTextField = "belong";
             DropDownListBelong.DataSource = table;
@@ -78,13 +78,13 @@ namespace DsmsWebProject.manage.Basic
             string userName = TextBoxName.Text;
 
             string mtel = TextBoxTel.Text;
-            if (mtel.Length != 11) { DataAccess.Message(this, "手机号输入有误，请重新输入!"); return; }
+            if (mtel.Length != 11) { SqlServerHelper.Message(this, "手机号输入有误，请重新输入!"); return; }
 
             string MEmail = TextBoxEmail.Text;
             if (MEmail.IndexOf("@") > -1)
             {
             }
-            else { DataAccess.Message(this, "EMAIL输入有误，请重新输入!"); return; }
+            else { SqlServerHelper.Message(this, "EMAIL输入有误，请重新输入!"); return; }
 
             string VBK = TextBoxban.Text;
 
@@ -97,11 +97,11 @@ namespace DsmsWebProject.manage.Basic
             string Vsex = RadioButtonList1.SelectedValue;
 
             string sqlStr = "select count(*) from student where  sid='" + userid.Replace("'", "''") + "'";
-            int a = int.Parse(DataAccess.RunSqlReturn(sqlStr));
+            int a = int.Parse(SqlServerHelper.RunSqlReturn(sqlStr));
 
             if (a > 0)
             {
-                DataAccess.Message(this, "登录号有重复，请更换一个登陆号!"); return;
+                SqlServerHelper.Message(this, "登录号有重复，请更换一个登陆号!"); return;
             }
             else if (pwd == pwd1)
             {
@@ -111,13 +111,13 @@ namespace DsmsWebProject.manage.Basic
 
                 try
                 {
-                    DataAccess.ExecuteCmd(strSql);
+                    SqlServerHelper.ExecuteCmd(strSql);
                     Label1.Text = "注册成功！！！";
 
                 }
                 catch
                 {
-                    DataAccess.Message(this, "操作失败!");
+                    SqlServerHelper.Message(this, "操作失败!");
                 }
                 finally
                 {
@@ -125,7 +125,7 @@ namespace DsmsWebProject.manage.Basic
                     Label1.Visible = true;
                 }
             }
-            else { DataAccess.Message(this, "2次密码不一致，请重新输入!"); }
+            else { SqlServerHelper.Message(this, "2次密码不一致，请重新输入!"); }
         }
         #endregion
     }

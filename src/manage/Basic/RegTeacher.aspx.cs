@@ -39,7 +39,7 @@ namespace DsmsWebProject.manage.Basic
 
 
             string strsql = "select * from coll ";
-            DataTable dt = DataAccess.GetDataTable(strsql);
+            DataTable dt = SqlServerHelper.GetDataTable(strsql);
             DropDownListColl.DataValueField = "collid";
             DropDownListColl.DataTextField = "coll";
             DropDownListColl.DataSource = dt;
@@ -47,14 +47,14 @@ namespace DsmsWebProject.manage.Basic
 
 
             string strsql1 = "select * from department ";
-            DataTable dt1 = DataAccess.GetDataTable(strsql1);
+            DataTable dt1 = SqlServerHelper.GetDataTable(strsql1);
             DropDownListDEPT.DataValueField = "deptid";
             DropDownListDEPT.DataTextField = "dept";
             DropDownListDEPT.DataSource = dt1;
             DropDownListDEPT.DataBind();
 
             string strsql2 = "select * from SPTES_DICTIONARYITEM where TYPECODE='ZC'";
-            DataTable dt2 = DataAccess.GetDataTable(strsql2);
+            DataTable dt2 = SqlServerHelper.GetDataTable(strsql2);
             DropDownListZC.DataValueField = "itemcode";
             DropDownListZC.DataTextField = "ITEMNAME";
             DropDownListZC.DataSource = dt2;
@@ -67,7 +67,7 @@ namespace DsmsWebProject.manage.Basic
 
         private void BindTeacher()
         {
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
         }
         protected void GridView1_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
@@ -87,21 +87,21 @@ namespace DsmsWebProject.manage.Basic
                 {
                     
                     string strsql = "update Teacher set SUR_GROUP=" + int.Parse(strgroup) + ",tname='" + strmDate.Replace("'", "''") + "'  where ID=" + int.Parse(strid) + " ";
-                    DataAccess.ExecuteCmd(strsql);
+                    SqlServerHelper.ExecuteCmd(strsql);
                     BindTeacher();
                 }
                 else
                 {
                     string strsql = "delete from Teacher where  ID=" + int.Parse(strid);
-                    DataAccess.ExecuteCmd(strsql);
-                    DataAccess.Message(this, "删除成功!");
+                    SqlServerHelper.ExecuteCmd(strsql);
+                    SqlServerHelper.Message(this, "删除成功!");
                 }
                 BindTeacher();
 
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
         }
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
@@ -118,12 +118,12 @@ namespace DsmsWebProject.manage.Basic
         }
         public DataSet ddlbindRole()
         {
-            DataSet ds = DataAccess.GetDataSet("select * from USER_GROUP ");
+            DataSet ds = SqlServerHelper.GetDataSet("select * from USER_GROUP ");
             return ds;
         }
         public DataSet ddlbindKM()
         {
-            DataSet ds = DataAccess.GetDataSet("select * from course  ");
+            DataSet ds = SqlServerHelper.GetDataSet("select * from course  ");
             return ds;
         }
         protected void ButtonSave_Click(object sender, EventArgs e)
@@ -145,23 +145,23 @@ namespace DsmsWebProject.manage.Basic
             int intview = 0;
           
             
-           intview = int.Parse(DataAccess.RunSqlReturn("select count(*) from teacher where tid='" + xuehao.Replace("'", "''") + "'"));
+           intview = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where tid='" + xuehao.Replace("'", "''") + "'"));
             if (intview > 0)
             {
 
-                DataAccess.Message(this, "工号重复，请认真审核!");
+                SqlServerHelper.Message(this, "工号重复，请认真审核!");
             }
             else
             {
-                intview = int.Parse(DataAccess.RunSqlReturn("select count(*) from teacher where tname='" + xm.Replace("'", "''") + "'"));
+                intview = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where tname='" + xm.Replace("'", "''") + "'"));
                 if (intview > 0)
                 {                     
 
-                    DataAccess.Message(this, "名字重复，请认真审核!");
+                    SqlServerHelper.Message(this, "名字重复，请认真审核!");
                 }
                 if (bj.Equals("-请选择-"))
                 {
-                    DataAccess.Message(this, "请选择科目!");
+                    SqlServerHelper.Message(this, "请选择科目!");
                     return;
                 }
 
@@ -169,16 +169,16 @@ namespace DsmsWebProject.manage.Basic
 
                 try
                 {
-                    DataAccess.ExecuteCmd(strsql);
+                    SqlServerHelper.ExecuteCmd(strsql);
                     
                 }
                 catch
                 {
-                    DataAccess.Message(this, "操作失败!");
+                    SqlServerHelper.Message(this, "操作失败!");
                 }
                 finally
                 {
-                    DataAccess.Message(this, "操作成功!");
+                    SqlServerHelper.Message(this, "操作成功!");
                     SearchStr = "select * from teacher where tid='" + xuehao.Replace("'", "''") + "'";
                     BindTeacher();
                 }

@@ -50,7 +50,7 @@ namespace DsmsWebProject.manage.Basic
         private void Bindall()
         {
 
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
         }
         protected void GridView1_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
@@ -63,12 +63,12 @@ namespace DsmsWebProject.manage.Basic
                 string strpw = mId.Text;
 
                 string strsql = "update student set sid='" + strpw.Replace("'", "''") + "'  where id=" + int.Parse(strid) + " ";
-                DataAccess.ExecuteCmd(strsql);
+                SqlServerHelper.ExecuteCmd(strsql);
                 Bindall();
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
         }
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)

@@ -35,7 +35,7 @@ namespace DsmsWebProject.manage.Basic
         private void BindDEPT()
         {
             string strsql = "select * from department ";
-            DataTable dt = DataAccess.GetDataTable(strsql);
+            DataTable dt = SqlServerHelper.GetDataTable(strsql);
             DropDownListDEPT.DataValueField = "deptid";
             DropDownListDEPT.DataTextField = "dept";
             DropDownListDEPT.DataSource = dt;
@@ -43,7 +43,7 @@ namespace DsmsWebProject.manage.Basic
         }
         private void BindTeacher()
         {
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
             // 查询权限
             foreach (GridViewRow gvr in GridView1.Rows)
@@ -53,7 +53,7 @@ namespace DsmsWebProject.manage.Basic
                 string HidGRoups = HidGRoup.Value.ToString();
 
                 string strsql = "select * from USER_GROUP  ";
-                DataTable dt = DataAccess.GetDataTable(strsql);
+                DataTable dt = SqlServerHelper.GetDataTable(strsql);
                 DropDownListGroup.DataSource = dt;
                 DropDownListGroup.DataTextField = "GROUPNAME";
                 DropDownListGroup.DataValueField = "id";
@@ -73,7 +73,7 @@ namespace DsmsWebProject.manage.Basic
                 string strgroup = DropDownListJXJ.SelectedValue;   
                
                     string strsql = "update Teacher set SUR_GROUP='" + strname.Replace("'", "''") + "',USE_YES='" + strgroup.Replace("'", "''") + "'  where ID=" + int.Parse(strid) + " ";
-                    DataAccess.ExecuteCmd(strsql);
+                    SqlServerHelper.ExecuteCmd(strsql);
                     BindTeacher();
 
                
@@ -82,7 +82,7 @@ namespace DsmsWebProject.manage.Basic
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
         }
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
@@ -106,7 +106,7 @@ namespace DsmsWebProject.manage.Basic
                 {
 
                     string strsql = "select * from USER_GROUP  ";
-                    DataTable dt = DataAccess.GetDataTable(strsql);
+                    DataTable dt = SqlServerHelper.GetDataTable(strsql);
 
                     mDropChild.DataSource = dt;
                     mDropChild.DataTextField = "GROUPNAME";
@@ -118,7 +118,7 @@ namespace DsmsWebProject.manage.Basic
         }
         public DataSet ddlbindRole()
         {
-            DataSet ds = DataAccess.GetDataSet("select * from USER_GROUP ");
+            DataSet ds = SqlServerHelper.GetDataSet("select * from USER_GROUP ");
             return ds;
         }      
         protected void Button1_Click(object sender, EventArgs e)

@@ -41,11 +41,11 @@ namespace DsmsWebProject.manage.Basic
             string strsql = "insert into SPTES_DICTIONARYTYPE values('" + code.Replace("'", "''") + "','" + name.Replace("'", "''") + "','" + bz.Replace("'", "''") + "')";
             try
             {
-                DataAccess.ExecuteCmd(strsql);
+                SqlServerHelper.ExecuteCmd(strsql);
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
             finally
             {
@@ -66,11 +66,11 @@ namespace DsmsWebProject.manage.Basic
             string strsql = "insert into SPTES_DICTIONARYITEM(TYPECODE,itemcode,ITEMNAME,ITEMDESC) values('" + leveid.Replace("'", "''") + "','" + fapber.Replace("'", "''") + "','" + name.Replace("'", "''") + "','" + bz.Replace("'", "''") + "')";
             try
             {
-                DataAccess.ExecuteCmd(strsql);
+                SqlServerHelper.ExecuteCmd(strsql);
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
 
             finally
@@ -83,14 +83,14 @@ namespace DsmsWebProject.manage.Basic
         }
         private void Bindall()
        {
-           DataTable dt = DataAccess.GetDataTable(SearchStr);
+           DataTable dt = SqlServerHelper.GetDataTable(SearchStr);
            GridView1.DataSource = dt;
            GridView1.DataBind();
        }
         private void BindBigType()
         {
             string strsql = "select * from SPTES_DICTIONARYTYPE t";
-            DataTable dt = DataAccess.GetDataTable(strsql);
+            DataTable dt = SqlServerHelper.GetDataTable(strsql);
             
             DropDownList1.DataValueField = "TYPECODE";
             DropDownList1.DataTextField = "TYPENAME";
@@ -116,11 +116,11 @@ namespace DsmsWebProject.manage.Basic
                     string strsql = "update SPTES_DICTIONARYITEM set itemname='" + strname.Replace("'", "''") + "',ITEMDESC='" + strbz.Replace("'", "''") + "'  where itemcode='" + strid.Replace("'", "''") + "' and  TYPECODE='" + strleviid.Replace("'", "''") + "'";
                     try
                     {
-                        DataAccess.ExecuteCmd(strsql);
+                        SqlServerHelper.ExecuteCmd(strsql);
                     }
                     catch
                     {
-                        DataAccess.Message(this, "操作失败!");
+                        SqlServerHelper.Message(this, "操作失败!");
                     }
                     finally
                     {
@@ -133,11 +133,11 @@ namespace DsmsWebProject.manage.Basic
                     string strsql = "delete SPTES_DICTIONARYITEM where TYPECODE='" + strleviid.Replace("'", "''") + "'  and itemcode='" + strid.Replace("'", "''") + "'";
                     try
                     {
-                        DataAccess.ExecuteCmd(strsql);
+                        SqlServerHelper.ExecuteCmd(strsql);
                     }
                     catch
                     {
-                        DataAccess.Message(this, "操作失败!");
+                        SqlServerHelper.Message(this, "操作失败!");
                     }
                     finally
                     {

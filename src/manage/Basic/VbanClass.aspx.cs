@@ -40,22 +40,22 @@ namespace DsmsWebProject.manage.Basic
             string strsql = "insert into myclass(classid,className,blbelong,univerid) values('" + classid.Replace("'", "''") + "','" + classname.Replace("'", "''") + "','" + blbelong.Replace("'", "''") + "','100')";
             try
             {
-                DataAccess.ExecuteCmd(strsql);
+                SqlServerHelper.ExecuteCmd(strsql);
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
             finally
             {
-                DataAccess.Message(this, "操作成功!");
+                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
             }
         }
         private void BindGroup()
         {
             string strsql = "select * from belong ";
-            DataTable dt = DataAccess.GetDataTable(strsql);
+            DataTable dt = SqlServerHelper.GetDataTable(strsql);
             DropDownListBelong.DataValueField = "belongid";
             DropDownListBelong.DataTextField = "belong";
             DropDownListBelong.DataSource = dt;
@@ -63,7 +63,7 @@ namespace DsmsWebProject.manage.Basic
 
 
             string strsql1 = "select * from department ";
-            DataTable dt1 = DataAccess.GetDataTable(strsql1);
+            DataTable dt1 = SqlServerHelper.GetDataTable(strsql1);
             DropDownListDEPT.DataValueField = "deptid";
             DropDownListDEPT.DataTextField = "dept";
             DropDownListDEPT.DataSource = dt1;
@@ -74,7 +74,7 @@ namespace DsmsWebProject.manage.Basic
            
            
             SearchStr = "select b.*,a.belong,t.dept from belong a,department t,myclass b where a.deptid=t.deptid and a.belongid=b.blbelong ";
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
         }
         protected void GridView1_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
@@ -86,12 +86,12 @@ namespace DsmsWebProject.manage.Basic
                 string strid = HidId.Value;
                 string strmDate = mDate.Text;
                 string strsql = "update belong set belong='" + strmDate.Replace("'", "''") + "'  where belongid='" + strid.Replace("'", "''") + "' ";
-                DataAccess.ExecuteCmd(strsql);
+                SqlServerHelper.ExecuteCmd(strsql);
                 BindGroup();
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
 
 

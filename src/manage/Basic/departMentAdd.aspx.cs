@@ -46,15 +46,15 @@ namespace DsmsWebProject.manage.Basic
             string strSql = "insert into department(deptid,dept,collid,univerid) values('" + schid.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "','" + coll.Replace("'", "''") + "','100')";
             try
             {
-                DataAccess.ExecuteCmd(strSql);
+                SqlServerHelper.ExecuteCmd(strSql);
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
             finally
             {
-                DataAccess.Message(this, "操作成功!");
+                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
             }
         }
@@ -62,14 +62,14 @@ namespace DsmsWebProject.manage.Basic
         private void BindGroup()
         {
             string strSql = "select * from coll ";
-            DataTable tableName = DataAccess.GetDataTable(strSql);
+            DataTable tableName = SqlServerHelper.GetDataTable(strSql);
             DropDownListColl.DataValueField = "collid";
             DropDownListColl.DataTextField = "coll";
             DropDownListColl.DataSource = tableName;
             DropDownListColl.DataBind();
 
             SearchStr = "select t.*,b.coll from department t,coll b where t.collid=b.collid";
-            GridView1.DataSource = DataAccess.GetDataTable(SearchStr);
+            GridView1.DataSource = SqlServerHelper.GetDataTable(SearchStr);
             GridView1.DataBind();
         }
 
@@ -83,13 +83,13 @@ namespace DsmsWebProject.manage.Basic
                 string HidIdf = HidId.Value;
                 string txtDatef = txtDate.Text;
                 string strSql = "update department set dept='" + txtDatef.Replace("'", "''") + "'  where deptid='" + HidIdf.Replace("'", "''") + "' ";
-                DataAccess.ExecuteCmd(strSql);
+                SqlServerHelper.ExecuteCmd(strSql);
                 BindGroup();
 
             }
             catch
             {
-                DataAccess.Message(this, "操作失败!");
+                SqlServerHelper.Message(this, "操作失败!");
             }
         }
         protected void GridView1_RowDataBound(object sender, System.Web.UI.WebControls.GridViewRowEventArgs e)

@@ -60,7 +60,7 @@ namespace DsmsWebProject
 
                     //设置当前用户组可查看的菜单
                     string sql = "select * from groupmenu where groupid='" + intGroupNO.ToString() + "' order by MENUTYPE";
-                    System.Data.DataTable dt = DataAccess.GetDataTable(sql);
+                    System.Data.DataTable dt = SqlServerHelper.GetDataTable(sql);
 
 
 
