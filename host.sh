@@ -1,14 +1,19 @@
 #!/usr/bin/env bash
-# Starts and stops the site: fastcgi-mono-server4 serving a site folder as "/", behind nginx on
-# 127.0.0.1. Everything it writes (config, logs, pids) stays in the run folder it is given.
-#   host.sh start RUN_DIR SITE_DIR WEB_PORT FCGI_PORT
+# Starts and stops the site: the SQL Server stand-in (stubs/SqlServer) on DB_PORT with its SQLite
+# file (made from the site's App_Data/schema.sql when missing), then fastcgi-mono-server4 serving
+# a site folder as "/", behind nginx on 127.0.0.1. What it writes (config, logs, pids) stays in
+# the run folder it is given.
+#   host.sh start RUN_DIR SITE_DIR WEB_PORT FCGI_PORT DB_PORT DB_FILE
 #   host.sh stop RUN_DIR
 set -eu
 cmd=$1; run=$(mkdir -p "$2" && cd "$2" && pwd)
 case "$cmd" in
 start)
-  site=$(cd "$3" && pwd); web=$4; fcgi=$5
-  mkdir -p "$run/tmp"
+  site=$(cd "$3" && pwd); web=$4; fcgi=$5; db=$6; dbfile=$7
+  mkdir -p "$run/tmp" "$site/uploadFile"
+  nohup dotnet "$(dirname "$0")/stubs/SqlServer/bin/SqlServerStandIn.dll" "$db" "$dbfile" "$site/App_Data/schema.sql" > "$run/db.log" 2>&1 &
+  echo $! > "$run/db.pid"
+  for i in $(seq 1 60); do (echo > "/dev/tcp/127.0.0.1/$db") 2> /dev/null && break; sleep 0.5; done
   cat > "$run/nginx.conf" <<CONF
 user root;
 worker_processes 1;
@@ -45,7 +50,7 @@ CONF
   done
   echo "the site did not answer on port $web; see $run/*.log" >&2; exit 1 ;;
 stop)
-  for p in nginx fastcgi; do
+  for p in nginx fastcgi db; do
     [ -f "$run/$p.pid" ] && kill "$(cat "$run/$p.pid")" 2>/dev/null || true
     rm -f "$run/$p.pid"
   done ;;

@@ -20,7 +20,7 @@ namespace DsmsWebProject.common
         /// </summary>
         public static SqlConnection DBCon()
         {
-            return new SqlConnection("Data Source=dbserver.example;Initial Catalog=ThesisDb;Persist Security Info=True;User ID=app_user;Password=<password>;Max Pool Size=812");
+            return new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["connectionString"]);
         }
         public static string getDB_Date(string sid)
         {
@@ -229,7 +229,7 @@ namespace DsmsWebProject.common
             DataTable sumTable = new DataTable();
             // Uses its own connection, not DBCon, and returns only the table list from
             // GetSchema("tables").
-            SqlConnection connection = new SqlConnection("Data Source=dbserver.example\\SQLINSTANCE;Initial Catalog=paper;Persist Security Info=True;User ID=report_user;Password=<password>;max pool size=1200");
+            SqlConnection connection = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["paperConnectionString"]);
             connection.Open();
             DataTable schemaTable = connection.GetSchema("tables");
             connection.Close();
