@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
-using System.Web;
 
 namespace DsmsWebProject.Tests
 {
@@ -69,7 +68,7 @@ namespace DsmsWebProject.Tests
                 if (name != null && chosen != null) fields.Add(new KeyValuePair<string, string>(name, Attr(chosen.Value, "value")));
             }
             foreach (Match area in Regex.Matches(Html, @"<textarea\b[^>]*>(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
-                fields.Add(new KeyValuePair<string, string>(Attr(area.Value, "name"), HttpUtility.HtmlDecode(area.Groups[1].Value)));
+                fields.Add(new KeyValuePair<string, string>(Attr(area.Value, "name"), WebUtility.HtmlDecode(area.Groups[1].Value)));
             for (int i = 0; i + 1 < nameValues.Length; i += 2)
             {
                 fields.RemoveAll(f => f.Key == nameValues[i]);
@@ -97,10 +96,19 @@ namespace DsmsWebProject.Tests
             return Submit(nameValues.Concat(new[] { "__EVENTTARGET", target, "__EVENTARGUMENT", argument }).ToArray());
         }
 
+        /// <summary>A browser signed in through the sign-in page.</summary>
+        public static Browser SignIn(string user, string password)
+        {
+            var browser = new Browser();
+            browser.Get("manage/self/login.aspx");
+            browser.ClickImage("login_btn", "user_name", user, "pwd", password);
+            return browser;
+        }
+
         public static string Attr(string tag, string name)
         {
             Match m = Regex.Match(tag, @"\s" + name + @"\s*=\s*(""([^""]*)""|'([^']*)')", RegexOptions.IgnoreCase);
-            return m.Success ? HttpUtility.HtmlDecode(m.Groups[2].Success && m.Groups[2].Length > 0 ? m.Groups[2].Value : m.Groups[3].Value) : null;
+            return m.Success ? WebUtility.HtmlDecode(m.Groups[2].Success && m.Groups[2].Length > 0 ? m.Groups[2].Value : m.Groups[3].Value) : null;
         }
     }
 }

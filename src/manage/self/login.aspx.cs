@@ -42,7 +42,8 @@ namespace DsmsWebProject
                 string sql = "select * from student where   sid='" + str_user.Replace("'", "''") + "' and pwd='" + str_pwd.Replace("'", "''") + "'";
 
                 System.Data.DataTable dt = SqlServerHelper.GetDataTable(sql);
-                if (dt.Rows.Count < 1)
+                bool isAdmin = SqlServerHelper.CheckAdmin(str_user, str_pwd);
+                if (dt.Rows.Count < 1 && !isAdmin)
                 {
                     tip_msg.Text = "用户名或密码有误";
                     return;
@@ -53,7 +54,8 @@ namespace DsmsWebProject
                     Session["username"] = str_user;
                   
                     Session["flash_username"] = str_user;
-                    Session["flash_granttype"] = "1";                  
+                    Session["flash_granttype"] = isAdmin ? "32768" : "1";
+                    Session["flash_password"] = Common.ConvertToMD5(str_pwd);
                     dt.Dispose();
                     GC.Collect();
 

@@ -72,7 +72,7 @@ namespace DsmsWebProject
                     NavMenu.addMenu("mine_student", "mine", "mine_student", "我的学生", "", "l-link", "../mine/studentInfo.aspx");
                     NavMenu.addMenu("mine_Teacher", "mine", "mine_Teacher", "我的导师", "", "l-link", "../mine/Teahcer.aspx");
 
-                    NavMenu.addMenu("mine_critique", "mine", "mine_critique", "密码修改", "", "l-link", "../mine/pwd.aspx");
+                    NavMenu.addMenu("mine_critique", "mine", "mine_critique", "密码修改", "", "l-link", "../self/password.aspx");
 
                     //基础信息的分类
                     NavMenu.addMenu("base", "", "base", "基础信息", "menu-icon-model", "l-scroll", "");
@@ -114,7 +114,7 @@ namespace DsmsWebProject
                     NavMenu.addMenu("sys_menu", "system", "sys_menu", "系统菜单添加   ", "", "l-link", "../Basic/MenuNameAdd.aspx");
                     NavMenu.addMenu("sys_shou", "system", "sys_shou", "菜单授权   ", "", "l-link", "../Basic/Authorization.aspx");
                     NavMenu.addMenu("sys_TYPE", "system", "sys_TYPE", "数据字典维护   ", "", "l-link", "../Basic/TypeAdd.aspx");
-                    NavMenu.addMenu("sys_GROUP", "system", "sys_GROUP", "用户组添加   ", "", "l-link", "../Basic/GroupId.aspx");
+                    NavMenu.addMenu("sys_GROUP", "system", "sys_GROUP", "用户组添加   ", "", "l-link", "../../kindeditor/GroupId.aspx");
                     foreach (DataRow dr in dt.Rows)
                     {
                         //添加菜单分类
