@@ -2,6 +2,7 @@
 // It has only the members that the site's pages call, and its own plain protocol:
 // - it renders its rows as an HTML table, with a plain form for each shown toolbar operation
 //   (add, edit, del) and a search form, all posting back to the page itself;
+//   RowData holds the posted fields less "oper";
 // - a POST with oper=add|edit|del raises RowAdding, RowEditing or RowDeleting after the page's
 //   Load, answers with the text given to ShowEditValidationMessage and ends the response;
 // - a request with _search=true, searchField and searchString raises Searching and, unless a
@@ -152,6 +153,9 @@ namespace Trirand.Web.UI.WebControls
         {
             HttpRequest request = Page.Request;
             HttpResponse response = Page.Response;
+            // The row's data: the posted fields less the grid's own "oper".
+            var rowData = new NameValueCollection(request.Form);
+            rowData.Remove("oper");
             switch (AjaxCallBackMode)
             {
                 case AjaxCallBackMode.RequestData:
@@ -164,10 +168,10 @@ namespace Trirand.Web.UI.WebControls
                     }
                     return;
                 case AjaxCallBackMode.AddRow:
-                    if (RowAdding != null) RowAdding(this, new JQGridRowAddEventArgs { RowData = request.Form });
+                    if (RowAdding != null) RowAdding(this, new JQGridRowAddEventArgs { RowData = rowData });
                     break;
                 case AjaxCallBackMode.EditRow:
-                    if (RowEditing != null) RowEditing(this, new JQGridRowEditEventArgs { RowData = request.Form });
+                    if (RowEditing != null) RowEditing(this, new JQGridRowEditEventArgs { RowData = rowData });
                     break;
                 case AjaxCallBackMode.DeleteRow:
                     if (RowDeleting != null) RowDeleting(this, new JQGridRowDeleteEventArgs { RowKey = request.Form["id"] });
