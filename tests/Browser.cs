@@ -105,6 +105,19 @@ namespace DsmsWebProject.Tests
             return browser;
         }
 
+        /// <summary>
+        /// The data row of a grid that holds the text: the argument its Select button posts, and
+        /// the name prefix of the inputs in that row.
+        /// </summary>
+        public string[] GridRow(string grid, string text)
+        {
+            string table = Regex.Match(Html, "<table[^>]*id=\"" + grid + "\".*?</table>", RegexOptions.Singleline).Value;
+            foreach (Match row in Regex.Matches(table, @"<tr\b.*?</tr>", RegexOptions.Singleline))
+                if (row.Value.Contains(text))
+                    return new[] { Regex.Match(row.Value, @"Select\$\d+").Value, Regex.Match(row.Value, "name=\"(" + grid + @"\$\w+)\$").Groups[1].Value };
+            throw new Exception("no row of " + grid + " holds " + text);
+        }
+
         public static string Attr(string tag, string name)
         {
             Match m = Regex.Match(tag, @"\s" + name + @"\s*=\s*(""([^""]*)""|'([^']*)')", RegexOptions.IgnoreCase);

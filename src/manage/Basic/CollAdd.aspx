@@ -1,0 +1,17 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="DsmsWebProject.manage.Basic.CollAdd" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>学院添加</title></head>
+<body>
+<form id="form1" runat="server">
+<p>学院编号 <asp:TextBox ID="TextBoxGroup" runat="server" /> 学院名称 <asp:TextBox ID="TextBoxMs" runat="server" /> <asp:Button ID="ButtonSave" runat="server" Text="保存" OnClick="ButtonSave_Click" /></p>
+<asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnSelectedIndexChanging="GridView1_SelectedIndexChanging" OnRowDataBound="GridView1_RowDataBound">
+  <Columns>
+    <asp:TemplateField HeaderText="编号"><ItemTemplate><asp:HiddenField ID="HidId" runat="server" Value='<%# Eval("collid") %>' /><asp:HyperLink ID="hlBillNo" runat="server" Text='<%# Eval("collid") %>' /><asp:ImageButton ID="btnCheck" runat="server" AlternateText="" /></ItemTemplate></asp:TemplateField>
+    <asp:TemplateField HeaderText="学院名称"><ItemTemplate><asp:TextBox ID="mDate" runat="server" Text='<%# Eval("coll") %>' /></ItemTemplate></asp:TemplateField>
+    <asp:CommandField ShowSelectButton="true" SelectText="修改" />
+  </Columns>
+</asp:GridView>
+</form>
+</body>
+</html>
