@@ -1,0 +1,8 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="DsmsWebProject.manage.YJWLOut.WebForm7" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>WebForm7</title></head>
+<body>
+<form id="form1" runat="server"></form>
+</body>
+</html>
