@@ -134,7 +134,7 @@ namespace Trirand.Web.UI.WebControls
 
         public override void DataBind()
         {
-            boundTable = DataSource as DataTable ?? (DataSource as DataView)?.ToTable();
+            boundTable = DataSource as DataTable;
             base.DataBind();
         }
 
