@@ -199,6 +199,8 @@ namespace DsmsWebProject.Tests
             string[] row = browser.GridRow("GridView1", ">" + id + "<");
             browser.PostBack("GridView1", row[0], row[1] + "$mDate", "组" + U, row[1] + "$mDs", "描述" + U);
             Assert.Equal("组" + U + "|描述" + U, Scalar("select GROUPNAME || '|' || GDESC from USER_GROUP where ID=" + id));
+            browser.Submit("TextBoxGroup", "abc", "TextBoxMs", "无号" + U, "ButtonSave", "保存");
+            Assert.Equal("0", Scalar("select count(*) from USER_GROUP where GROUPNAME='无号" + U + "'"));
         }
 
         [Fact]

@@ -28,16 +28,16 @@ namespace DsmsWebProject.Tests
 
             SqlServerHelper.SaveKTDSPY(sid, "导师评阅", "补充意见");
             SqlServerHelper.SaveKT_JCZPY(sid, "专家评阅");
-            SqlServerHelper.SaveDBPY(sid, "A", 2);
+            SqlServerHelper.SaveDBPY(sid, "同意开题", 2);
             DataRow fwork = Row("select * from fwork where sid='" + sid + "'");
-            Assert.Equal(new object[] { "第二稿", "导师评阅", "补充意见", "专家评阅", "A", 2 },
+            Assert.Equal(new object[] { "第二稿", "导师评阅", "补充意见", "专家评阅", "同意开题", 2 },
                 new[] { fwork["KT_Report"], fwork["DS_PY"], fwork["DS_BCYJ"], fwork["JCZ_PY"], fwork["PY"], fwork["PY_LX"] });
 
-            SqlServerHelper.SaveMidWork(sid, "80%", "complete", "good");
+            SqlServerHelper.SaveMidWork(sid, "进度良好", "齐全", "认真");
             SqlServerHelper.SaveDS_MidWork(sid, "B");
             SqlServerHelper.SaveJC_MidWork(sid, "pass");
             DataRow mid = Row("select * from MIDwork where sid='" + sid + "'");
-            Assert.Equal(new object[] { "80%", "complete", "good", "B", "pass" },
+            Assert.Equal(new object[] { "进度良好", "齐全", "认真", "B", "pass" },
                 new[] { mid["gzjd"], mid["zl"], mid["gztd"], mid["DS_value"], mid["JC_result"] });
         }
 

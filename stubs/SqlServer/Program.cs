@@ -25,6 +25,7 @@ namespace SqlServerStandIn
                 Console.Error.WriteLine("usage: SqlServerStandIn PORT DATABASE_FILE SCHEMA_FILE");
                 return 2;
             }
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             bool isNew = !File.Exists(args[1]);
             var store = new Store(args[1]);
             if (isNew) store.LoadScript(File.ReadAllText(args[2]));
@@ -45,8 +46,8 @@ namespace SqlServerStandIn
         readonly NetworkStream stream;
         readonly Store store;
         const int PacketSize = 4096;
-        // SQL_Latin1_General_CP1_CI_AS
-        static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
+        // Chinese_PRC_CI_AS (LCID 0x0804, code page 936), this college's default collation
+        static readonly byte[] Collation = { 0x04, 0x08, 0xD0, 0x00, 0x00 };
 
         public Session(TcpClient client, Store store)
         {
@@ -411,31 +412,35 @@ namespace SqlServerStandIn
                     {
                         int max = UShort();
                         bool text = type != 0xA5 && type != 0xAD;
-                        if (text) Take(5);
+                        byte[] collation = text ? Take(5) : null;
                         byte[] v;
                         if (max == 0xFFFF) v = Plp();
                         else { int length = UShort(); v = length == 0xFFFF ? null : Take(length); }
-                        return Decode(type, v);
+                        return Decode(type, v, collation);
                     }
                 case 0x63: case 0x23: case 0x22:
                     {
                         Int();
-                        if (type != 0x22) Take(5);
+                        byte[] collation = type != 0x22 ? Take(5) : null;
                         int length = Int();
-                        return Decode(type, length == -1 ? null : Take(length));
+                        return Decode(type, length == -1 ? null : Take(length), collation);
                     }
                 default:
                     throw new NotSupportedException("parameter type 0x" + type.ToString("X2"));
             }
         }
 
-        static object Decode(byte type, byte[] v)
+        /// <summary>A value as text: UTF-16 for nchar/nvarchar/ntext, else the code page of the
+        /// collation's language (its LCID, the low 20 bits).</summary>
+        static object Decode(byte type, byte[] v, byte[] collation)
         {
             if (v == null) return null;
             switch (type)
             {
                 case 0xE7: case 0xEF: case 0x63: return Encoding.Unicode.GetString(v);
-                case 0xA7: case 0xAF: case 0x23: return Encoding.Latin1.GetString(v);
+                case 0xA7: case 0xAF: case 0x23:
+                    int lcid = collation[0] | collation[1] << 8 | (collation[2] & 0x0F) << 16;
+                    return Encoding.GetEncoding(new System.Globalization.CultureInfo(lcid).TextInfo.ANSICodePage).GetString(v);
                 default: return v;
             }
         }

@@ -62,8 +62,12 @@ namespace SqlServerStandIn
         {
             sql = Regex.Replace(sql, @"\bint\s+identity\s*\(\s*\d+\s*,\s*\d+\s*\)\s+primary\s+key", "INTEGER PRIMARY KEY AUTOINCREMENT", I);
             // SQL Server's default collation ignores case; SQLite's text columns do so only when told.
+            // SQL Server refuses NULL in any primary key; SQLite only in an INTEGER PRIMARY KEY.
             if (Regex.IsMatch(sql, @"\bcreate\s+table\b", I))
+            {
                 sql = Regex.Replace(sql, @"\b(n?varchar|n?char|n?text)\b(\s*\(\s*\d+\s*\))?", "$0 collate nocase", I);
+                sql = Regex.Replace(sql, @"(?<!\bINTEGER\s+)\bprimary\s+key\b", "not null $0", I);
+            }
             sql = Regex.Replace(sql, @"\binsert\s+(?!into\b)", "insert into ", I);
             sql = Regex.Replace(sql, @"\bdelete\s+(?!from\b)", "delete from ", I);
             sql = Regex.Replace(sql, @"\bDATEDIFF\s*\(\s*MONTH\s*,\s*([\w.]+)\s*,\s*([\w.]+(?:\s*\(\s*\))?)\s*\)",
