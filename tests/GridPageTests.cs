@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
 using DsmsWebProject.common;
@@ -41,20 +43,25 @@ namespace DsmsWebProject.Tests
             Assert.Equal("", admin.Post("studentInfo.aspx", new[] { F("oper", "add"), F("studentName", "赵六"), F("deptNo", "1"), F("empNo", "1001"), F("carType", "B2"), F("regDate", "2026-03-02") }));
             Assert.Contains("nickname", admin.Post("studentInfo.aspx", new[] { F("oper", "add"), F("nickname", "x") }));
             string no = SqlServerHelper.RunSqlReturn("select studentNo from studentInfo where studentName='王五'");
-            admin.Post("studentInfo.aspx", new[] { F("oper", "edit"), F("studentNo", no), F("studentName", "王五改"), F("carType", "B2") });
+            admin.Get("studentInfo.aspx");
+            // the row's own edit form, with only the name changed
+            admin.Html = Regex.Match(admin.Html, "<form[^>]*jqgrid-edit[^>]*><input[^>]*><input[^>]*value=\"" + no + "\" />.*?</form>").Value;
+            admin.Post("studentInfo.aspx", admin.FormFields("studentName", "王五改"));
+            DataRow edited = SqlServerHelper.GetDataTable("select * from studentInfo where studentNo=" + no).Rows[0];
+            Assert.Equal(new object[] { "王五改", 1, 1001, "C1", new DateTime(2026, 3, 1) },
+                new[] { edited["studentName"], edited["deptNo"], edited["empNo"], edited["carType"], edited["regDate"] });
             admin.Get("studentInfo.aspx");
             Assert.Contains("<td>王五改</td>", admin.Html);
             Assert.Contains("<td>赵六</td>", admin.Html);
 
             admin.Get("studentInfo.aspx?_search=true&searchField=studentName&searchString=[All]");
             Assert.Contains("<td>赵六</td>", admin.Html);
-            admin.Get("studentInfo.aspx?_search=true&searchField=studentName&searchString=赵");
+            admin.Get("studentInfo.aspx?_search=true&searchField=carType&searchString=b2");
             Assert.Contains("<td>赵六</td>", admin.Html);
             Assert.DoesNotContain("王五改", admin.Html);
-            admin.Get("studentInfo.aspx");
-            string export = Export(admin);
-            Assert.Contains("赵六", export);
-            Assert.DoesNotContain("王五改", export);
+            string[] export = Export(admin).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal("学员编号\t姓名\t部门\t员工\t准驾车型\t登记日期\t", export[0]);
+            Assert.Contains("\t赵六\t1\t1001\tB2\t", Assert.Single(export.Skip(1)));
 
             admin.Post("studentInfo.aspx", new[] { F("oper", "del"), F("id", no) });
             admin.Get("studentInfo.aspx");

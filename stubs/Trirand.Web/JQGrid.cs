@@ -1,19 +1,22 @@
 // Stand-in for Trirand's commercial JQGrid (Trirand.Web.UI.WebControls), which no registry serves.
 // It has only the members that the site's pages call, and its own plain protocol:
 // - it renders its rows as an HTML table, with a plain form for each shown toolbar operation
-//   (add, edit, del) and a search form, all posting back to the page itself;
-//   RowData holds the posted fields less "oper";
+//   (add, del, and in each row an edit form that holds the row's key and current values) and a
+//   search form, all posting back to the page itself; RowData holds the posted fields less "oper";
 // - a POST with oper=add|edit|del raises RowAdding, RowEditing or RowDeleting after the page's
 //   Load, answers with the text given to ShowEditValidationMessage and ends the response;
-// - a request with _search=true, searchField and searchString raises Searching and, unless a
-//   handler cancels it, keeps only the rows whose field holds that string; the grid remembers
-//   the last search it applied for the session (GetState);
-// - ExportToExcel sends the rows as a tab-separated attachment and ends the response.
+// - a request with _search=true, searchField and searchString that is not a postback of the page
+//   raises Searching and, unless a handler cancels it, keeps only the rows whose field holds that
+//   string (ignoring case unless the table's CaseSensitive is set); the grid remembers the last
+//   search it applied for the session (GetState);
+// - ExportToExcel sends the shown columns' header texts and values as a tab-separated attachment
+//   and ends the response.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Web;
@@ -121,7 +124,7 @@ namespace Trirand.Web.UI.WebControls
                     case "edit": return AjaxCallBackMode.EditRow;
                     case "del": return AjaxCallBackMode.DeleteRow;
                 }
-                return request["_search"] == "true" ? AjaxCallBackMode.RequestData : AjaxCallBackMode.None;
+                return request["_search"] == "true" && !Page.IsPostBack ? AjaxCallBackMode.RequestData : AjaxCallBackMode.None;
             }
         }
 
@@ -189,9 +192,15 @@ namespace Trirand.Web.UI.WebControls
         {
             if (boundTable == null) return Enumerable.Empty<DataRow>();
             IEnumerable<DataRow> rows = boundTable.Rows.Cast<DataRow>();
+            CompareOptions options = boundTable.CaseSensitive ? CompareOptions.None : CompareOptions.IgnoreCase;
             if (search != null && !string.IsNullOrEmpty(search.SearchField) && boundTable.Columns.Contains(search.SearchField))
-                rows = rows.Where(r => r[search.SearchField].ToString().Contains(search.SearchString ?? ""));
+                rows = rows.Where(r => boundTable.Locale.CompareInfo.IndexOf(r[search.SearchField].ToString(), search.SearchString ?? "", options) >= 0);
             return rows;
+        }
+
+        static string Text(DataRow row, string field)
+        {
+            return row.Table.Columns.Contains(field) ? row[field].ToString() : "";
         }
 
         List<JQGridColumn> ShownColumns()
@@ -204,15 +213,13 @@ namespace Trirand.Web.UI.WebControls
         {
             HttpResponse response = HttpContext.Current.Response;
             var text = new StringBuilder();
-            if (boundTable != null)
+            List<JQGridColumn> shown = ShownColumns();
+            foreach (JQGridColumn column in shown) text.Append((column.HeaderText ?? column.DataField) + "\t");
+            text.Append(Environment.NewLine);
+            foreach (DataRow row in Rows(exportSettings.ExportDataRange == ExportDataRange.Filtered ? state : null))
             {
-                foreach (DataColumn column in boundTable.Columns) text.Append(column.ColumnName + "\t");
+                foreach (JQGridColumn column in shown) text.Append(Text(row, column.DataField) + "\t");
                 text.Append(Environment.NewLine);
-                foreach (DataRow row in Rows(exportSettings.ExportDataRange == ExportDataRange.Filtered ? state : null))
-                {
-                    foreach (object value in row.ItemArray) text.Append(value + "\t");
-                    text.Append(Environment.NewLine);
-                }
             }
             response.Clear();
             response.ContentType = "application/ms-excel";
@@ -224,24 +231,30 @@ namespace Trirand.Web.UI.WebControls
         protected override void Render(HtmlTextWriter writer)
         {
             List<JQGridColumn> shown = ShownColumns();
+            JQGridColumn key = shown.FirstOrDefault(c => c.PrimaryKey);
+            List<JQGridColumn> editable = shown.Where(c => c.Editable && !c.PrimaryKey).ToList();
+            bool edit = toolBarSettings.ShowEditButton && key != null;
             writer.Write("<table id=\"" + ClientID + "\" border=\"1\"><tr>");
             foreach (JQGridColumn column in shown)
                 writer.Write("<th>" + HttpUtility.HtmlEncode(column.HeaderText ?? column.DataField) + "</th>");
-            writer.Write("</tr>");
+            writer.Write(edit ? "<th></th></tr>" : "</tr>");
             foreach (DataRow row in Rows(AjaxCallBackMode == AjaxCallBackMode.RequestData ? appliedSearch : null))
             {
                 writer.Write("<tr>");
                 foreach (JQGridColumn column in shown)
-                    writer.Write("<td>" + HttpUtility.HtmlEncode(boundTable.Columns.Contains(column.DataField) ? row[column.DataField].ToString() : "") + "</td>");
+                    writer.Write("<td>" + HttpUtility.HtmlEncode(Text(row, column.DataField)) + "</td>");
+                if (edit)
+                {
+                    writer.Write("<td>");
+                    RenderForm(writer, "edit", key.DataField, editable, row);
+                    writer.Write("</td>");
+                }
                 writer.Write("</tr>");
             }
             writer.Write("</table>");
 
-            JQGridColumn key = shown.FirstOrDefault(c => c.PrimaryKey);
-            List<JQGridColumn> editable = shown.Where(c => c.Editable && !c.PrimaryKey).ToList();
-            if (toolBarSettings.ShowAddButton) RenderForm(writer, "add", null, editable);
-            if (toolBarSettings.ShowEditButton && key != null) RenderForm(writer, "edit", key.DataField, editable);
-            if (toolBarSettings.ShowDeleteButton) RenderForm(writer, "del", "id", new List<JQGridColumn>());
+            if (toolBarSettings.ShowAddButton) RenderForm(writer, "add", null, editable, null);
+            if (toolBarSettings.ShowDeleteButton) RenderForm(writer, "del", "id", new List<JQGridColumn>(), null);
 
             List<JQGridColumn> searchable = shown.Where(c => c.Searchable).ToList();
             if (searchable.Count > 0)
@@ -253,13 +266,16 @@ namespace Trirand.Web.UI.WebControls
             }
         }
 
-        static void RenderForm(HtmlTextWriter writer, string oper, string keyField, List<JQGridColumn> fields)
+        /// <summary>A form of one operation; given a row, its key is hidden and its inputs hold the row's values.</summary>
+        static void RenderForm(HtmlTextWriter writer, string oper, string keyField, List<JQGridColumn> fields, DataRow row)
         {
+            Func<string, string> value = field => row == null ? "" : " value=\"" + HttpUtility.HtmlAttributeEncode(Text(row, field)) + "\"";
             writer.Write("<form method=\"post\" class=\"jqgrid-" + oper + "\"><input type=\"hidden\" name=\"oper\" value=\"" + oper + "\" />");
             if (keyField != null)
-                writer.Write(keyField + " <input type=\"text\" name=\"" + HttpUtility.HtmlAttributeEncode(keyField) + "\" /> ");
+                writer.Write(row == null ? keyField + " <input type=\"text\" name=\"" + HttpUtility.HtmlAttributeEncode(keyField) + "\" /> "
+                    : "<input type=\"hidden\" name=\"" + HttpUtility.HtmlAttributeEncode(keyField) + "\"" + value(keyField) + " />");
             foreach (JQGridColumn column in fields)
-                writer.Write(HttpUtility.HtmlEncode(column.HeaderText ?? column.DataField) + " <input type=\"text\" name=\"" + HttpUtility.HtmlAttributeEncode(column.DataField) + "\" /> ");
+                writer.Write(HttpUtility.HtmlEncode(column.HeaderText ?? column.DataField) + " <input type=\"text\" name=\"" + HttpUtility.HtmlAttributeEncode(column.DataField) + "\"" + value(column.DataField) + " /> ");
             writer.Write("<input type=\"submit\" value=\"" + oper + "\" /></form>");
         }
     }
