@@ -130,6 +130,8 @@ namespace DsmsWebProject.Tests
             browser.Submit("ButtonToEXCEL", "导出Excel");
             Assert.Equal("application/ms-excel", browser.Response.Content.Headers.ContentType.MediaType);
             Assert.Contains("x" + U, browser.Html);
+            Assert.DoesNotContain("<form", browser.Html);
+            Assert.DoesNotContain("__VIEWSTATE", browser.Html);
         }
 
         [Fact]
@@ -231,9 +233,9 @@ namespace DsmsWebProject.Tests
             Assert.DoesNotContain("j" + U, browser.Html);
             browser.Submit("TextBoxName", "讲师" + U, "DropDownListGroup", "32768", "Button1", "查询");
             string[] row = browser.GridRow("GridView1", "j" + U);
-            browser.PostBack("GridView1", row[0], row[1] + "$mDate", "副教授" + U, row[1] + "$DropDownListJXJ", "1");
-            Assert.Equal("副教授" + U + "|1", Scalar("select tname || '|' || SUR_GROUP from teacher where GH='j" + U + "'"));
-            browser.Submit("TextBoxName", "副教授" + U, "DropDownListGroup", "1", "Button1", "查询");
+            browser.PostBack("GridView1", row[0], row[1] + "$mDate", "副教授" + U);
+            Assert.Equal("副教授" + U + "|32768", Scalar("select tname || '|' || SUR_GROUP from teacher where GH='j" + U + "'"));
+            browser.Submit("TextBoxName", "副教授" + U, "DropDownListGroup", "32768", "Button1", "查询");
             row = browser.GridRow("GridView1", "j" + U);
             browser.PostBack("GridView1", row[0], row[1] + "$mDate", "");
             Assert.Equal("0", Scalar("select count(*) from teacher where GH='j" + U + "'"));

@@ -89,13 +89,18 @@ namespace DsmsWebProject.Tests
         {
             var browser = new Browser();
             string name = "chunks" + U + ".txt";
-            foreach (var part in new[] { "0:first,", "1:second" })
+            Action<int, string> send = (chunk, text) =>
             {
-                var content = new ByteArrayContent(Encoding.ASCII.GetBytes(part.Substring(2)));
+                var content = new ByteArrayContent(Encoding.ASCII.GetBytes(text));
                 content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
-                Assert.Equal(name, browser.Post("/examples/Upload.aspx?chunk=" + part[0] + "&name=" + name, content).Trim());
-            }
+                Assert.Equal(name, browser.Post("/examples/Upload.aspx?chunk=" + chunk + "&name=" + name, content).Trim());
+            };
+            send(0, "first,");
+            send(1, "second");
             Assert.Equal("first,second", browser.Get("/uploadFile/" + name));
+            // a second, shorter file under the same name starts the file anew
+            send(0, "new");
+            Assert.Equal("new", browser.Get("/uploadFile/" + name));
         }
 
         [Fact]

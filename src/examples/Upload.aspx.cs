@@ -7,7 +7,7 @@ public class examples_Upload : System.Web.UI.Page
         int chunk = Request.Params["chunk"] != null ? int.Parse(Request.Params["chunk"]) : 0;
         string fileName = Request.Params["name"] != null ? Request.Params["name"] : "1.jpg";
 
-        System.IO.FileStream fs = new System.IO.FileStream(Server.MapPath("~/uploadFile/" + System.IO.Path.GetFileName(fileName)), chunk == 0 ? System.IO.FileMode.OpenOrCreate : System.IO.FileMode.Append);
+        System.IO.FileStream fs = new System.IO.FileStream(Server.MapPath("~/uploadFile/" + System.IO.Path.GetFileName(fileName)), chunk == 0 ? System.IO.FileMode.Create : System.IO.FileMode.Append);
 
         byte[] buffer = null;
 

@@ -12,7 +12,7 @@
     <asp:TemplateField HeaderText="编号"><ItemTemplate><asp:HiddenField ID="HidId" runat="server" Value='<%# Eval("ID") %>' /><asp:HyperLink ID="hlBillNo" runat="server" Text='<%# Eval("ID") %>' /><asp:ImageButton ID="btnCheck" runat="server" AlternateText="" /></ItemTemplate></asp:TemplateField>
     <asp:BoundField DataField="tid" HeaderText="工号" />
     <asp:TemplateField HeaderText="姓名"><ItemTemplate><asp:TextBox ID="mDate" runat="server" Text='<%# Eval("tname") %>' /></ItemTemplate></asp:TemplateField>
-    <asp:TemplateField HeaderText="用户组"><ItemTemplate><asp:DropDownList ID="DropDownListJXJ" runat="server" DataSource='<%# ddlbindRole() %>' DataTextField="GROUPNAME" DataValueField="ID" /></ItemTemplate></asp:TemplateField>
+    <asp:TemplateField HeaderText="用户组"><ItemTemplate><asp:DropDownList ID="DropDownListJXJ" runat="server" DataSource='<%# ddlbindRole() %>' DataTextField="GROUPNAME" DataValueField="ID" SelectedValue='<%# Eval("SUR_GROUP") %>' /></ItemTemplate></asp:TemplateField>
     <asp:TemplateField HeaderText="科目"><ItemTemplate><asp:DropDownList ID="DropDownList1" runat="server" DataSource='<%# ddlbindKM() %>' DataTextField="cname" DataValueField="cid" /></ItemTemplate></asp:TemplateField>
     <asp:CommandField ShowSelectButton="true" SelectText="修改" />
   </Columns>

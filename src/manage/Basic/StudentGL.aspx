@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="DsmsWebProject.manage.Basic.StudentGL" %>
+<%@ Page Language="C#" AutoEventWireup="true" EnableEventValidation="false" Inherits="DsmsWebProject.manage.Basic.StudentGL" %>
 <!DOCTYPE html>
 <html>
 <head><meta charset="utf-8" /><title>学生管理</title></head>
