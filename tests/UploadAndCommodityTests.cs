@@ -82,25 +82,48 @@ namespace DsmsWebProject.Tests
             Assert.Equal("ok", browser.Get("/manage/dept/deptUploadFileHandler.ashx?fnc=del&deptNo=7&imgUrl=" + Uri.EscapeDataString(first[1])));
             Assert.Equal("nok", browser.Get("deptUploadFileHandler.ashx?fnc=del&deptNo=7&imgUrl=" + Uri.EscapeDataString(first[1])));
             Assert.Equal(second[0] + "|" + second[1], browser.Get("deptUploadFileHandler.ashx?fnc=get&deptNo=7"));
+
+            // an image sent in two chunks is one file and one row; later chunks send the name chunk 0 answered
+            Func<string, string, string> chunk = (query, text) =>
+            {
+                var part = new ByteArrayContent(Encoding.ASCII.GetBytes(text));
+                part.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                return browser.Post("deptUploadFileHandler.ashx?fnc=add&deptNo=9&" + query, part);
+            };
+            string[] whole = chunk("chunk=0&name=b.jpg", "part-one,").Split('|');
+            Assert.Equal(whole[0] + "|" + whole[1], chunk("chunk=1&name=" + whole[0], "part-two"));
+            Assert.Equal(whole[0] + "|" + whole[1], browser.Get("deptUploadFileHandler.ashx?fnc=get&deptNo=9"));
+            Assert.Equal("part-one,part-two", browser.Get(whole[1]));
         }
 
         [Fact]
         public void ChunkedUploadIsWrittenWhole()
         {
-            var browser = new Browser();
             string name = "chunks" + U + ".txt";
-            Action<int, string> send = (chunk, text) =>
+            Func<Browser, int, string, string> post = (browser, chunk, text) =>
             {
                 var content = new ByteArrayContent(Encoding.ASCII.GetBytes(text));
                 content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
-                Assert.Equal(name, browser.Post("/examples/Upload.aspx?chunk=" + chunk + "&name=" + name, content).Trim());
+                return browser.Post("/examples/Upload.aspx?chunk=" + chunk + "&name=" + name, content);
+            };
+            // without a sign-in nothing is stored
+            var anonymous = new Browser();
+            Assert.Contains("登录信息已过期或无效", post(anonymous, 0, "first,"));
+            anonymous.Get("/uploadFile/" + name);
+            Assert.Equal(System.Net.HttpStatusCode.NotFound, anonymous.Response.StatusCode);
+
+            var signedIn = Browser.SignIn("1001", "123456");
+            Action<int, string> send = (chunk, text) =>
+            {
+                Assert.Equal(name, post(signedIn, chunk, text).Trim());
+                Assert.Equal("text/plain", signedIn.Response.Content.Headers.ContentType.MediaType);
             };
             send(0, "first,");
             send(1, "second");
-            Assert.Equal("first,second", browser.Get("/uploadFile/" + name));
+            Assert.Equal("first,second", signedIn.Get("/uploadFile/" + name));
             // a second, shorter file under the same name starts the file anew
             send(0, "new");
-            Assert.Equal("new", browser.Get("/uploadFile/" + name));
+            Assert.Equal("new", signedIn.Get("/uploadFile/" + name));
         }
 
         [Fact]

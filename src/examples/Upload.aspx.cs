@@ -1,6 +1,6 @@
 using System;
 
-public class examples_Upload : System.Web.UI.Page
+public class examples_Upload : DsmsWebProject.common.CommonPage
 {
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -22,9 +22,10 @@ public class examples_Upload : System.Web.UI.Page
             Request.Files[0].InputStream.Read(buffer, 0, buffer.Length);
         }
 
-        fs.Write(buffer, 0, buffer.Length);
-        fs.Close();
+        try { fs.Write(buffer, 0, buffer.Length); }
+        finally { fs.Close(); }
 
+        Response.ContentType = "text/plain";
         Response.Write(fileName);
     }
 }

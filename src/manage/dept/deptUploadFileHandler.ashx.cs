@@ -35,7 +35,8 @@ namespace DsmsWebProject.manage.dept
                 case "add":
                     int chunk = (context.Request.Params["chunk"] != null) ? int.Parse(context.Request.Params["chunk"]) : 0;
                     string name = (context.Request.Params["name"] != null) ? context.Request.Params["name"] : "1.jpg";
-                    name = DateTime.Now.ToString("yyyyMMddHHmmssffff")+".jpg";
+                    // Chunk 0 names a new image; later chunks send the name that chunk 0 answered.
+                    name = chunk == 0 ? DateTime.Now.ToString("yyyyMMddHHmmssffff")+".jpg" : System.IO.Path.GetFileName(name);
                     System.IO.Directory.CreateDirectory(context.Server.MapPath("~/uploadFile/dept/" + deptNo));
                     var path = context.Server.MapPath("~/uploadFile/dept/" + deptNo + "/" + name);
                     if (chunk == 0) System.IO.File.Delete(path);
@@ -52,10 +53,10 @@ namespace DsmsWebProject.manage.dept
                         fileData = new byte[context.Request.Files[0].InputStream.Length];
                         context.Request.Files[0].InputStream.Read(fileData, 0, fileData.Length);
                     }
-                    dh.executeSQL("insert into deptImgInfo(deptno,imgName,imgurl)values('" + deptNo + "',"+
+                    try { fs.Write(fileData, 0, fileData.Length); }
+                    finally { fs.Close(); }
+                    if (chunk == 0) dh.executeSQL("insert into deptImgInfo(deptno,imgName,imgurl)values('" + deptNo + "',"+
                         "'"+name+"','/uploadFile/dept/" + deptNo + "/" + name + "')");
-                    fs.Write(fileData, 0, fileData.Length);
-                    fs.Close();
                     context.Response.ContentType = "text/plain";
                     context.Response.Write(name+"|/uploadFile/dept/" + deptNo + "/" + name);
                     break;
