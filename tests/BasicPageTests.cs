@@ -19,6 +19,11 @@ namespace DsmsWebProject.Tests
             var browser = new Browser();
             browser.Get(page);
             browser.Submit(fields);
+            Assert.Contains(Alert("操作成功!"), browser.Html);
+            // the same key again is refused, and the page says so
+            browser.Submit(fields);
+            Assert.Contains(Alert("操作失败!"), browser.Html);
+            Assert.DoesNotContain(Alert("操作成功!"), browser.Html);
             string[] row = browser.GridRow("GridView1", key);
             browser.PostBack("GridView1", row[0], row[1] + "$" + textBox, newName);
             Assert.Contains("value=\"" + newName + "\"", browser.Html);
@@ -176,6 +181,7 @@ namespace DsmsWebProject.Tests
             Assert.DoesNotContain("学院添加", browser.Html);
             string[] row = browser.GridRow("GridView1", "sys_code");
             browser.Submit(row[1] + "$mCk1", "on", "UserLic", "授权");
+            Assert.Contains(Alert("操作成功!"), browser.Html);
             browser.Submit(row[1] + "$mCk1", "on", "UserLic", "授权");
             Assert.Equal("1|7|3", Scalar("select count(*) || '|' || max(MENUTYPE) || '|' || max(AUTHORITYID) from groupmenu where GROUPID='1' and Englishname='sys_code'"));
             Assert.Contains("f_addTab('sys_code','数据字典','../system/codeInfo.aspx')", Browser.SignIn("1001", "123456").Html);
@@ -202,6 +208,7 @@ namespace DsmsWebProject.Tests
             browser.PostBack("GridView1", row[0], row[1] + "$mDate", "组" + U, row[1] + "$mDs", "描述" + U);
             Assert.Equal("组" + U + "|描述" + U, Scalar("select GROUPNAME || '|' || GDESC from USER_GROUP where ID=" + id));
             browser.Submit("TextBoxGroup", "abc", "TextBoxMs", "无号" + U, "ButtonSave", "保存");
+            Assert.Contains(Alert("操作失败!"), browser.Html);
             Assert.Equal("0", Scalar("select count(*) from USER_GROUP where GROUPNAME='无号" + U + "'"));
         }
 

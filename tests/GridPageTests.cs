@@ -125,6 +125,10 @@ namespace DsmsWebProject.Tests
             Assert.DoesNotContain("<table", admin.Html);
             admin.Get("sqlInfo.aspx?select=" + System.Uri.EscapeDataString("select * from no_such_table"));
             Assert.Contains("no such table", admin.Html);
+            // only a query runs
+            admin.Get("sqlInfo.aspx?select=" + System.Uri.EscapeDataString("update student set sname='改名' where sid='1001'"));
+            Assert.Contains("只能执行查询(select)语句.", admin.Html);
+            Assert.Equal("张三", SqlServerHelper.RunSqlReturn("select sname from student where sid='1001'"));
         }
     }
 }

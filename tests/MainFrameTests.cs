@@ -64,6 +64,11 @@ namespace DsmsWebProject.Tests
             Assert.Contains("parent.jsprint(\"请输入原始密码！\"", browser.Html);
             browser.Submit("txtLoginPwd", "bad", "txtNewLoginPwd", "654321", "txtReLoginPwd", "654321", "btnSubmit", "提交");
             Assert.Contains("parent.jsprint(\"原始密码不正确！\"", browser.Html);
+            browser.Submit("txtLoginPwd", "123456", "txtNewLoginPwd", "", "txtReLoginPwd", "", "btnSubmit", "提交");
+            Assert.Contains("parent.jsprint(\"请输入新密码！\"", browser.Html);
+            browser.Submit("txtLoginPwd", "123456", "txtNewLoginPwd", "654321", "txtReLoginPwd", "654322", "btnSubmit", "提交");
+            Assert.Contains("parent.jsprint(\"两次输入的新密码不一致！\"", browser.Html);
+            Assert.Equal(Common.ConvertToMD5("123456"), SqlServerHelper.RunSqlReturn("select password from empinfo where empNo=1001"));
             int logs = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from sysloginfo where opertype='密码更改'"));
 
             browser.Submit("txtLoginPwd", "123456", "txtNewLoginPwd", "654321", "txtReLoginPwd", "654321", "btnSubmit", "提交");

@@ -40,7 +40,7 @@ namespace kindeditor
 
             try
             {
-                SqlServerHelper.ExecuteCmd(sql);
+                SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(sql) < 0 ? "操作失败!" : "操作成功!");
             }
             catch
             {
@@ -48,7 +48,6 @@ namespace kindeditor
             }
             finally
             {
-                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
 
             }

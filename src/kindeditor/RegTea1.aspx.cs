@@ -211,7 +211,7 @@ namespace kindeditor
                 }
                 try
                 {
-                    SqlServerHelper.ExecuteCmd(sql);
+                    SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(sql) < 0 ? "操作失败!" : "操作成功!");
 
                 }
                 catch
@@ -221,7 +221,6 @@ namespace kindeditor
                 }
                 finally
                 {
-                    SqlServerHelper.Message(this, "操作成功!");
                     SearchStr = "select * from teacher where GH='" + Number.Replace("'", "''") + "'";
                     BindTeacher();
                 }

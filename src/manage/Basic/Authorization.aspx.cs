@@ -99,7 +99,7 @@ namespace DsmsWebProject.manage.Basic
                 }
                 try
                 {
-                    SqlServerHelper.ExecuteCmd(strSql);
+                    if (strSql != "" && SqlServerHelper.ExecuteCmd(strSql) < 0) SqlServerHelper.Message(this, "操作失败!");
                 }
                 catch
                 {
@@ -107,10 +107,11 @@ namespace DsmsWebProject.manage.Basic
                 }
                 finally
                 {
-                    SqlServerHelper.Message(this, "操作成功!");
                     BindGroupMenu();
                 }
             }
+            // Message shows only the first message of a page, so a failure above wins over this.
+            SqlServerHelper.Message(this, "操作成功!");
             CheckNone_G1();
         }
         private void CheckNone_G1()

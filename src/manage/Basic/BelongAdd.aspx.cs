@@ -50,7 +50,7 @@ namespace DsmsWebProject.manage.Basic
                                 "values('" + BELONGID.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "','" + COLLID.Replace("'", "''") + "','" + deptid.Replace("'", "''") + "','100')";
             try
             {
-                SqlServerHelper.ExecuteCmd(strSql);
+                SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(strSql) < 0 ? "操作失败!" : "操作成功!");
             }
             catch
             {
@@ -58,7 +58,6 @@ namespace DsmsWebProject.manage.Basic
             }
             finally
             {
-                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
             }
         }

@@ -45,7 +45,7 @@ namespace DsmsWebProject.manage.Basic
             string strSql = "insert into coll(collid,coll) values('" + schid.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "')";
             try
             {
-                SqlServerHelper.ExecuteCmd(strSql);
+                SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(strSql) < 0 ? "操作失败!" : "操作成功!");
             }
             catch
             {
@@ -53,7 +53,6 @@ namespace DsmsWebProject.manage.Basic
             }
             finally
             {
-                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
             }
         }

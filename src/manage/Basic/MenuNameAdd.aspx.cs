@@ -52,7 +52,7 @@ namespace DsmsWebProject.manage.Basic
                 +engtype+"')";
             try
             {
-                SqlServerHelper.ExecuteCmd(strSql);
+                SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(strSql) < 0 ? "操作失败!" : "操作成功!");
             }
             catch
             {
@@ -60,7 +60,6 @@ namespace DsmsWebProject.manage.Basic
             }
             finally
             {
-                SqlServerHelper.Message(this, "操作成功!");
                 BindStudent();
             }
         }

@@ -169,7 +169,7 @@ namespace DsmsWebProject.manage.Basic
 
                 try
                 {
-                    SqlServerHelper.ExecuteCmd(strsql);
+                    SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(strsql) < 0 ? "操作失败!" : "操作成功!");
                     
                 }
                 catch
@@ -178,7 +178,6 @@ namespace DsmsWebProject.manage.Basic
                 }
                 finally
                 {
-                    SqlServerHelper.Message(this, "操作成功!");
                     SearchStr = "select * from teacher where tid='" + xuehao.Replace("'", "''") + "'";
                     BindTeacher();
                 }

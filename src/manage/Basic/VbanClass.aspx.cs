@@ -40,7 +40,7 @@ namespace DsmsWebProject.manage.Basic
             string strsql = "insert into myclass(classid,className,blbelong,univerid) values('" + classid.Replace("'", "''") + "','" + classname.Replace("'", "''") + "','" + blbelong.Replace("'", "''") + "','100')";
             try
             {
-                SqlServerHelper.ExecuteCmd(strsql);
+                SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(strsql) < 0 ? "操作失败!" : "操作成功!");
             }
             catch
             {
@@ -48,7 +48,6 @@ namespace DsmsWebProject.manage.Basic
             }
             finally
             {
-                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
             }
         }

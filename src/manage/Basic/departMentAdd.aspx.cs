@@ -46,7 +46,7 @@ namespace DsmsWebProject.manage.Basic
             string strSql = "insert into department(deptid,dept,collid,univerid) values('" + schid.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "','" + coll.Replace("'", "''") + "','100')";
             try
             {
-                SqlServerHelper.ExecuteCmd(strSql);
+                SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(strSql) < 0 ? "操作失败!" : "操作成功!");
             }
             catch
             {
@@ -54,7 +54,6 @@ namespace DsmsWebProject.manage.Basic
             }
             finally
             {
-                SqlServerHelper.Message(this, "操作成功!");
                 BindGroup();
             }
         }

@@ -51,6 +51,16 @@ namespace DsmsWebProject
                     JscriptMsg("请输入原始密码！", "#", "Error");
                     return;
                 }
+                else if (string.IsNullOrEmpty(this.txtNewLoginPwd.Text))
+                {
+                    JscriptMsg("请输入新密码！", "#", "Error");
+                    return;
+                }
+                else if (this.txtNewLoginPwd.Text != this.txtReLoginPwd.Text)
+                {
+                    JscriptMsg("两次输入的新密码不一致！", "#", "Error");
+                    return;
+                }
                 else
                 {
                    
@@ -82,7 +92,7 @@ namespace DsmsWebProject
                         else
                         {
                             JscriptMsg("修改密码成功！", "#", "Success");
-                            this.WriteLog("密码更改", Session["flash_username"].ToString() + " 于" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + " 修改了登录密码！");
+                            this.WriteLog("密码更改", Session["flash_username"].ToString() + " 于" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " 修改了登录密码！");
                             msg.Text = "密码修改成功,请重新登录.";
                             Session.Abandon();
                         }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -33,6 +34,12 @@ namespace DsmsWebProject.manage.system
             string strSQL = "";
             if (Request["select"] != null) strSQL = Request["select"].ToString();
 
+            // Only a query runs here: a statement that starts with select and holds no word that writes or runs other code.
+            if (strSQL != "" && !Regex.IsMatch(strSQL, @"^\s*select\b(?!.*\b(insert|update|delete|merge|truncate|drop|alter|create|into|exec|execute|grant|revoke|deny)\b)", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+            {
+                shMsg.InnerHtml = "只能执行查询(select)语句.";
+                strSQL = "";
+            }
             if (strSQL != "") BindJQGridData(strSQL);   
         }
 
