@@ -96,7 +96,7 @@ namespace DsmsWebProject.Tests
 
             NavMenu.removeMenu("p");
             Assert.Equal("", NavMenu.getMenuHTML());
-            Assert.Equal(new[] { "c2" }, NavMenu._ChildMenu.Keys);
+            Assert.Empty(NavMenu._ChildMenu);
             NavMenu.clearMenu();
         }
 

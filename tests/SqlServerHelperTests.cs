@@ -93,6 +93,8 @@ namespace DsmsWebProject.Tests
             DataTable students = SqlServerHelper.GetstuTable("t" + u, 5);
 
             Assert.Equal(new[] { "a" + u + "甲", "b" + u + "乙" }, students.Rows.Cast<DataRow>().Select(r => r["na"].ToString()).OrderBy(s => s).ToArray());
+            // a teacher with no group of that type has no students
+            Assert.Empty(SqlServerHelper.GetstuTable("n" + u, 5).Rows);
         }
 
         [Fact]

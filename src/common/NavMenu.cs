@@ -54,14 +54,14 @@ namespace DsmsWebProject.common
             if (_ParentMenu.ContainsKey(id))
                 _ParentMenu.Remove(id);
 
-            // Removes only the first child found under id. The break is needed because going on
-            // with the enumeration after Remove throws.
-            foreach (_Menu menu in _ChildMenu.Values)
+            _ChildMenu.Remove(id);
+            // Removes every child under id. The loop goes over a copy, because Remove during the
+            // enumeration of the dictionary itself throws.
+            foreach (_Menu menu in _ChildMenu.Values.ToList())
             {
                 if (menu.parentId == id)
                 {
                     _ChildMenu.Remove(menu.id);
-                    break;
                 }
             }
         }

@@ -52,8 +52,8 @@ namespace DsmsWebProject.common
             //给Paremeters赋值
             cmd.Parameters["@StuID"].Value = sid;
             cmd.Parameters["@sresult"].Value = gzjd;
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { con.Close(); }
         }
         public static void SaveDS_MidWork(string sid, string gzjd)
         {
@@ -66,8 +66,8 @@ namespace DsmsWebProject.common
             //给Paremeters赋值
             cmd.Parameters["@StuID"].Value = sid;
             cmd.Parameters["@dvalue"].Value = gzjd;
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { con.Close(); }
         }
         public static void SaveMidWork(string sid, string gzjd, string zl, string gztd)
         {
@@ -84,8 +84,8 @@ namespace DsmsWebProject.common
             cmd.Parameters["@gzjd"].Value = gzjd;
             cmd.Parameters["@zl"].Value = zl;
             cmd.Parameters["@gztd"].Value = gztd;
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { con.Close(); }
         }
         /// <summary>
         /// 保存毕设开题的评阅
@@ -108,8 +108,8 @@ namespace DsmsWebProject.common
             cmd.Parameters["@StuID"].Value = sid;
             cmd.Parameters["@fvalue"].Value = nr;
             cmd.Parameters["@lx"].Value = lx;
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { con.Close(); }
         }
         /// <summary>
         /// 保存开题报告数据
@@ -128,8 +128,8 @@ namespace DsmsWebProject.common
             //给Paremeters赋值
             cmd.Parameters["@StuID"].Value = sid;
             cmd.Parameters["@paperNr"].Value = nr;
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { con.Close(); }
         }
         /// <summary>
         /// 插入开题报告校级专家的评阅
@@ -148,8 +148,8 @@ namespace DsmsWebProject.common
             //给Paremeters赋值
             cmd.Parameters["@StuID"].Value = sid;
             cmd.Parameters["@fvalue"].Value = DSPY;
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { con.Close(); }
         }
        
         /// <summary>
@@ -171,8 +171,8 @@ namespace DsmsWebProject.common
             cmd.Parameters["@StuID"].Value = sid;
             cmd.Parameters["@DSpy"].Value = DSPY;
             cmd.Parameters["@DSbcYj"].Value = DSYJ;
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { con.Close(); }
         }
         /// <summary>
         /// 获取教师所带的学生
@@ -194,9 +194,9 @@ namespace DsmsWebProject.common
 
             // One block of baseSql is built for each group id, and the blocks are joined with
             // union all. For groups g1 and g2: base and b.gid=@gid0 union all base and
-            // b.gid=@gid1. With no groups, baseSql alone returns every vtype '0' row of that group
-            // type.
+            // b.gid=@gid1. With no groups, the query returns no row.
             int i = 0; int j = table5.Rows.Count;
+            if (j == 0) sql2 = sql2 + " and 1=0 ";
 
 
             foreach (DataRow row in table5.Rows)
@@ -411,8 +411,8 @@ namespace DsmsWebProject.common
             SqlConnection conn = SqlServerHelper.DBCon();
             conn.Open();
             SqlCommand myCommand = new SqlCommand(strsql, conn);
-            myCommand.ExecuteNonQuery();
-            conn.Close();
+            try { myCommand.ExecuteNonQuery(); }
+            finally { conn.Close(); }
 
         }
         /// <summary>
@@ -429,8 +429,9 @@ namespace DsmsWebProject.common
             SqlCommand cmd = new SqlCommand("select count(*) from tb_student where StudentNum=@StudentNum and StudentPwd=@StudentPwd", conn);
             cmd.Parameters.Add(Param("@StudentNum", studentNum));
             cmd.Parameters.Add(Param("@StudentPwd", studentPwd));
-            int i = Convert.ToInt32(cmd.ExecuteScalar());
-            conn.Close();
+            int i;
+            try { i = Convert.ToInt32(cmd.ExecuteScalar()); }
+            finally { conn.Close(); }
             if (i > 0)
             {
 
@@ -550,8 +551,9 @@ namespace DsmsWebProject.common
             SqlCommand cmd = new SqlCommand("select count(*) from teacher where tid=@tid and Pwd=@Pwd", conn);
             cmd.Parameters.Add(Param("@tid", teacherNum));
             cmd.Parameters.Add(Param("@Pwd", teacherPwd));
-            int i = Convert.ToInt32(cmd.ExecuteScalar());
-            conn.Close();
+            int i;
+            try { i = Convert.ToInt32(cmd.ExecuteScalar()); }
+            finally { conn.Close(); }
             if (i > 0)
                 return true;
             else
@@ -598,8 +600,9 @@ namespace DsmsWebProject.common
             SqlCommand cmd = new SqlCommand("select count(*) from tb_Admin where AdminNum=@AdminNum and AdminPwd=@AdminPwd", conn);
             cmd.Parameters.Add(Param("@AdminNum", adminNum));
             cmd.Parameters.Add(Param("@AdminPwd", adminPwd));
-            int i = Convert.ToInt32(cmd.ExecuteScalar());
-            conn.Close();
+            int i;
+            try { i = Convert.ToInt32(cmd.ExecuteScalar()); }
+            finally { conn.Close(); }
             if (i > 0)
                 return true;
             else
@@ -610,8 +613,8 @@ namespace DsmsWebProject.common
             SqlConnection conn = SqlServerHelper.DBCon();
             conn.Open();
             SqlCommand cmd = new SqlCommand(sql, conn);
-            cmd.ExecuteNonQuery();
-            conn.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { conn.Close(); }
         }
         ///<summary>
         ///得到题目类型
@@ -659,9 +662,9 @@ namespace DsmsWebProject.common
             conn.Open();
             SqlCommand cmd = new SqlCommand(sql, conn);
             // Convert.ToString gives "" both when no row comes back and when the value is DBNull.
-            string temp = Convert.ToString(cmd.ExecuteScalar());
-
-            conn.Close();
+            string temp;
+            try { temp = Convert.ToString(cmd.ExecuteScalar()); }
+            finally { conn.Close(); }
             return temp;
 
         }
@@ -675,15 +678,13 @@ namespace DsmsWebProject.common
         {
             // 1 means the statement ran without an exception, even when it touched no rows. Any
             // exception gives -1 and its message is lost.
+            SqlConnection conn = SqlServerHelper.DBCon();
             try
             {
-                SqlConnection conn = SqlServerHelper.DBCon();
-
                 conn.Open();
                 SqlCommand cmd = new SqlCommand(sql, conn);
                 cmd.ExecuteNonQuery();
 
-                conn.Close();
                 return 1;
             }
             catch
@@ -692,6 +693,7 @@ namespace DsmsWebProject.common
             }
             finally
             {
+                conn.Close();
             }
 
         }
@@ -801,8 +803,9 @@ namespace DsmsWebProject.common
             SqlConnection conn = SqlServerHelper.DBCon();
             conn.Open();
             SqlCommand cmd = new SqlCommand(sql, conn);
-            string a = Convert.ToString(cmd.ExecuteScalar());
-            conn.Close();
+            string a;
+            try { a = Convert.ToString(cmd.ExecuteScalar()); }
+            finally { conn.Close(); }
             return a;
         }
         /// <summary>
@@ -817,8 +820,9 @@ namespace DsmsWebProject.common
             conn.Open();
             SqlCommand cmd = new SqlCommand(sql, conn);
             cmd.Parameters.AddRange(parameters);
-            string a = Convert.ToString(cmd.ExecuteScalar());
-            conn.Close();
+            string a;
+            try { a = Convert.ToString(cmd.ExecuteScalar()); }
+            finally { conn.Close(); }
             return a;
         }
         /// <summary>
@@ -946,8 +950,8 @@ namespace DsmsWebProject.common
                 {
                     //源地址
                     string nFromPath = temp.FullName;
-                    //替换目标地址
-                    string nToPath = nFromPath.Replace(sPath, dPath);
+                    //目标地址
+                    string nToPath = Path.Combine(dPath, temp.Name);
                     //判断替换后的文件夹是否存在
                     if (!Directory.Exists(nToPath))
                     {
@@ -972,7 +976,7 @@ namespace DsmsWebProject.common
             foreach (FileInfo temp in nFilesInfo)
             {
                 //获取目标路径
-                string nToPath = temp.FullName.Replace(nFromPath, desPath);
+                string nToPath = Path.Combine(desPath, temp.Name);
                 //将文件拷贝到替换目录下 
                 temp.CopyTo(nToPath, true);
             }
