@@ -184,10 +184,10 @@ namespace DsmsWebProject.common
             // Both session values are read with ToString, so a missing "flash_username" throws
             // here. A null title or content is stored as an empty string.
             data.executeSQL(sqlstr,
-                new SqlParameter("@opertype", (object)title ?? string.Empty),
+                new SqlParameter("@opertype", title ?? string.Empty),
                 new SqlParameter("@operuserno", Session["flash_userno"].ToString()),
                 new SqlParameter("@operusername", Session["flash_username"].ToString()),
-                new SqlParameter("@remark", (object)content ?? string.Empty));
+                new SqlParameter("@remark", content ?? string.Empty));
         }
     }
 

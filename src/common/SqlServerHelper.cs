@@ -26,14 +26,12 @@ namespace DsmsWebProject.common
         {
             // CONVERT style 20 cut to varchar(10) keeps only the date part, in yyyy-mm-dd form.
             // The result is "" when no row matches or the date is null.
-            string temp2 = "select CONVERT(varchar(10),B.DB_DATE,20) as DB_DA  from groupinfo A, Group_All B  where A.sid=@sid"
+            string temp = "select CONVERT(varchar(10),B.DB_DATE,20) as DB_DA  from groupinfo A, Group_All B  where A.sid=@sid"
             + " and A.gid=B.grid and grtype=3 and grouptype=3";
-            string result3 = "";
 
             // FindScalar takes the first column of the first row only. With no ORDER BY, a student
             // in several matching groups gets whichever row the server returns first.
-            result3 = SqlServerHelper.FindScalar(temp2, Param("@sid", sid));
-            return result3;
+            return SqlServerHelper.FindScalar(temp, Param("@sid", sid));
         }
         /// <summary>
         /// 插入数据集控考察过程
@@ -178,55 +176,50 @@ namespace DsmsWebProject.common
         /// 获取教师所带的学生
         /// </summary>
         /// <param name="TeaId"></param>
-        /// <param name="lx1"></param>
+        /// <param name="groupType"></param>
         /// <returns></returns>
-        public static DataTable GetstuTable(string TeaId, int lx1)
+        public static DataTable GetstuTable(string TeaId, int groupType)
         {
-            DataTable sumTable = new DataTable();
             //找不同的分组ID
-            string str5 = "select distinct gid from groupinfo  where sid=@TeaId and vtype='1' and  grouptype=" + lx1 + " ";
+            string gidSql = "select distinct gid from groupinfo  where sid=@TeaId and vtype='1' and  grouptype=" + groupType + " ";
 
-            DataTable table5 = GetDataTableWithParams(str5, Param("@TeaId", TeaId));
+            DataTable gidTable = GetDataTableWithParams(gidSql, Param("@TeaId", TeaId));
 
-            string baseSql = "select a.sid,a.sname,a.sid+a.sname as na from student a,groupinfo b where a.sid=b.sid   and  grouptype=" + lx1 + " and vtype='0' ";
-            string sql2 = baseSql;
+            string baseSql = "select a.sid,a.sname,a.sid+a.sname as na from student a,groupinfo b where a.sid=b.sid   and  grouptype=" + groupType + " and vtype='0' ";
+            string sql = baseSql;
             List<SqlParameter> gidParams = new List<SqlParameter>();
 
             // One block of baseSql is built for each group id, and the blocks are joined with
             // union all. For groups g1 and g2: base and b.gid=@gid0 union all base and
             // b.gid=@gid1. With no groups, the query returns no row.
-            int i = 0; int j = table5.Rows.Count;
-            if (j == 0) sql2 = sql2 + " and 1=0 ";
+            int i = 0; int j = gidTable.Rows.Count;
+            if (j == 0) sql = sql + " and 1=0 ";
 
 
-            foreach (DataRow row in table5.Rows)
+            foreach (DataRow row in gidTable.Rows)
             {
                 string gid = row["gid"].ToString();
-                sql2 = sql2 + " and b.gid=@gid" + i + " ";
+                sql = sql + " and b.gid=@gid" + i + " ";
                 gidParams.Add(Param("@gid" + i, gid));
                 i++;
                 // The union is placed only between blocks, never after the last one.
                 if (i < j)
                 {
-                    sql2 = sql2 + "  union all  " + baseSql;
+                    sql = sql + "  union all  " + baseSql;
                 }
             }
 
-            sumTable = GetDataTableWithParams(sql2, gidParams.ToArray());
-            return sumTable;
+            return GetDataTableWithParams(sql, gidParams.ToArray());
         }
         public static string getKTreport(string sNum)
         {
-            string temp2 = "select KT_Report from fwork where sid=@sid";
-            string result3 = "";
+            string temp = "select KT_Report from fwork where sid=@sid";
 
-            result3 = SqlServerHelper.FindScalar(temp2, Param("@sid", sNum));
-            return result3;
+            return SqlServerHelper.FindScalar(temp, Param("@sid", sNum));
         }
 
         public static DataTable GetALLTable()
         {
-            DataTable sumTable = new DataTable();
             // Uses its own connection, not DBCon, and returns only the table list from
             // GetSchema("tables").
             SqlConnection connection = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["paperConnectionString"]);
@@ -268,10 +261,8 @@ namespace DsmsWebProject.common
             // Two calls in the same second give the same id unless a groupinfo row is added
             // between them.
             string sNow = String.Format("{0:yyyyMMddHHmmss}", now);
-            string gid = "";
             string sql = "SELECT count(*) from groupinfo";
-            gid = sNow + SqlServerHelper.RunSqlReturn(sql);
-            return gid;
+            return sNow + SqlServerHelper.RunSqlReturn(sql);
         }
 
 
@@ -445,11 +436,7 @@ namespace DsmsWebProject.common
         public static string getStuName(string sNum)
         {
             string temp = "select sname from student where sid=@sid";
-            string result = "";
-
-            result = SqlServerHelper.FindScalar(temp, Param("@sid", sNum));
-
-            return result;
+            return SqlServerHelper.FindScalar(temp, Param("@sid", sNum));
         }
 
 
@@ -461,11 +448,7 @@ namespace DsmsWebProject.common
         public static string getStuClassName(string sNum)
         {
             string temp = "select classname from sclass where classid=@classid";
-            string result = "";
-
-            result = SqlServerHelper.FindScalar(temp, Param("@classid", sNum));
-
-            return result;
+            return SqlServerHelper.FindScalar(temp, Param("@classid", sNum));
         }
 
 
@@ -477,11 +460,7 @@ namespace DsmsWebProject.common
         public static string getStuDS(string sNum)
         {
             string temp = "select tid from relation where sid=@sid";
-            string result = "";
-
-            result = SqlServerHelper.FindScalar(temp, Param("@sid", sNum));
-
-            return result;
+            return SqlServerHelper.FindScalar(temp, Param("@sid", sNum));
         }
         /// <summary>
         ///获取毕设组长学号
@@ -492,11 +471,7 @@ namespace DsmsWebProject.common
         {
             string temp = "select DB_Leader from groupinfo A,group_ALL B where a.gid=B.grid and A.sid=@sid"
                           + " and A.grouptype=3 AND B.grtype=3 ";
-            string result = "";
-
-            result = SqlServerHelper.FindScalar(temp, Param("@sid", sid));
-
-            return result;
+            return SqlServerHelper.FindScalar(temp, Param("@sid", sid));
         }
         /// <summary>
         // 获取系信息
@@ -506,11 +481,7 @@ namespace DsmsWebProject.common
         public static string getDeptName(string sNum)
         {
             string temp = "select dept from department where deptid=@deptid";
-            string result = "";
-
-            result = SqlServerHelper.FindScalar(temp, Param("@deptid", sNum));
-
-            return result;
+            return SqlServerHelper.FindScalar(temp, Param("@deptid", sNum));
         }
         /// <summary>
         // 获取专业信息
@@ -520,11 +491,7 @@ namespace DsmsWebProject.common
         public static string getStuMajor(string sNum)
         {
             string temp = "select majorname from major where mid=@mid";
-            string result = "";
-
-            result = SqlServerHelper.FindScalar(temp, Param("@mid", sNum));
-
-            return result;
+            return SqlServerHelper.FindScalar(temp, Param("@mid", sNum));
         }
         /// <summary>
         // 通过学生姓名获取学号
@@ -534,12 +501,8 @@ namespace DsmsWebProject.common
         public static string getStuXH(string name)
         {
             string temp = "select sid from student where sname=@sname";
-            string result = "";
-
             // Names can repeat; only the first matching sid comes back, and "" when none does.
-            result = SqlServerHelper.FindScalar(temp, Param("@sname", name));
-
-            return result;
+            return SqlServerHelper.FindScalar(temp, Param("@sname", name));
         }
         //判断教师是否存在：
 
@@ -568,11 +531,7 @@ namespace DsmsWebProject.common
         public static string getTeaName(string teacherNum)
         {
             string temp = "select tname from teacher where tid=@tid ";
-            string result = "";
-
-            result = SqlServerHelper.FindScalar(temp, Param("@tid", teacherNum));
-
-            return result;
+            return SqlServerHelper.FindScalar(temp, Param("@tid", teacherNum));
         }
         /// <summary>
         /// //通过教师名字得到教师工号
@@ -583,12 +542,8 @@ namespace DsmsWebProject.common
         public static string getTeaGH(string teacher)
         {
             string temp = "select tid from teacher where tname=@tname ";
-            string result = "";
-
             // Names can repeat; only the first matching tid comes back, and "" when none does.
-            result = SqlServerHelper.FindScalar(temp, Param("@tname", teacher));
-
-            return result;
+            return SqlServerHelper.FindScalar(temp, Param("@tname", teacher));
         }
         //判断管理员是否存在：
 
@@ -832,7 +787,7 @@ namespace DsmsWebProject.common
         {
             // A parameter with a null Value counts as not supplied and the command fails, so null
             // is replaced before the parameter is sent.
-            return new SqlParameter(name, (object)value ?? string.Empty);
+            return new SqlParameter(name, value ?? string.Empty);
         }
         /// <summary>
         /// 绑定控件
@@ -885,7 +840,6 @@ namespace DsmsWebProject.common
         /// 
         public static void bindGridView(string sql, System.Web.UI.WebControls.GridView dg)
         {
-            SqlConnection conn = SqlServerHelper.DBCon();
             DataSet myDataset = GetDataset(sql);
             dg.DataSource = myDataset.Tables[0].DefaultView;
             closeConnection();//关闭数据库连接  
@@ -898,7 +852,6 @@ namespace DsmsWebProject.common
         /// <param name="dl"></param>
         public static void binddatalist(string sql, System.Web.UI.WebControls.DataList dl)
         {
-            SqlConnection conn = SqlServerHelper.DBCon();
             DataSet myDataset = GetDataset(sql);
             dl.DataSource = myDataset.Tables[0].DefaultView;
             closeConnection();//关闭数据库连接  
@@ -911,7 +864,6 @@ namespace DsmsWebProject.common
         /// <param name="rp"></param>
         public static void bindrepeater(string sql, System.Web.UI.WebControls.Repeater rp)
         {
-            SqlConnection conn = SqlServerHelper.DBCon();
             DataSet myDataset = GetDataset(sql);
             rp.DataSource = myDataset.Tables[0].DefaultView;
             closeConnection();//关闭数据库连接  
@@ -971,7 +923,6 @@ namespace DsmsWebProject.common
         /// <param name="desPath">目标路径</param>
         public static void CopyFile(DirectoryInfo path, string desPath)
         {
-            string nFromPath = path.FullName;
             FileInfo[] nFilesInfo = path.GetFiles();
             foreach (FileInfo temp in nFilesInfo)
             {
