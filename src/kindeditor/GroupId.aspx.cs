@@ -34,9 +34,9 @@ namespace kindeditor
         {
             int groupId;
             String Strid = int.TryParse(TextBoxGroup.Text, out groupId) ? groupId.ToString() : "NULL";
-            String SType = TextBoxMs.Text;
+            String SName = TextBoxMs.Text;
 
-            string sql = "insert into USER_GROUP(id,GROUPNAME) values(" + Strid + ",'" + SType.Replace("'", "''") + "')";
+            string sql = "insert into USER_GROUP(id,GROUPNAME) values(" + Strid + ",'" + SName.Replace("'", "''") + "')";
 
             try
             {

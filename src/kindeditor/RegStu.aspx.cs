@@ -59,8 +59,8 @@ namespace kindeditor
 
         private void Bindall(string code)
         {
-            string sql02 = "select * from student where stid='" + code.Replace("'", "''") + "'";
-            DataTable dt = SqlServerHelper.GetDataTable(sql02);
+            string sql = "select * from student where stid='" + code.Replace("'", "''") + "'";
+            DataTable dt = SqlServerHelper.GetDataTable(sql);
             GridViewNew.DataSource = dt;
             GridViewNew.DataBind();
 
@@ -87,12 +87,12 @@ namespace kindeditor
             String fpwd2 = TextBoxPwd2.Text;
 
 
-            String fbathcode = RadioButtonList1.SelectedValue;
+            String fsex = RadioButtonList1.SelectedValue;
 
 
 
-            string sql03 = "select count(*) from student where  stid='" + sid.Replace("'", "''") + "'";
-            int rcount = int.Parse(SqlServerHelper.RunSqlReturn(sql03));
+            string countSql = "select count(*) from student where  stid='" + sid.Replace("'", "''") + "'";
+            int rcount = int.Parse(SqlServerHelper.RunSqlReturn(countSql));
             if (rcount > 0)
             {
                 SqlServerHelper.Message(this, "登录号有重复，请更换一个登陆号!");
@@ -101,7 +101,7 @@ namespace kindeditor
 
             if (fpwd == fpwd2)
             {
-                string sql = "insert into student([stid],[stname],[tel],[pwd],[email],[sex]) values('" + sid.Replace("'", "''") + "','" + sname.Replace("'", "''") + "','" + ftel.Replace("'", "''") + "','" + fpwd.Replace("'", "''") + "','" + femail.Replace("'", "''") + "','" + fbathcode.Replace("'", "''") + "')";
+                string sql = "insert into student([stid],[stname],[tel],[pwd],[email],[sex]) values('" + sid.Replace("'", "''") + "','" + sname.Replace("'", "''") + "','" + ftel.Replace("'", "''") + "','" + fpwd.Replace("'", "''") + "','" + femail.Replace("'", "''") + "','" + fsex.Replace("'", "''") + "')";
                 try
                 {
                     SqlServerHelper.ExecuteCmd(sql);

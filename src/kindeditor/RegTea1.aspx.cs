@@ -230,18 +230,18 @@ namespace kindeditor
 
         protected void Button1_Click(object sender, EventArgs e)
         {
-            String jycode = "select * from teacher  where 1=1";
+            String sql = "select * from teacher  where 1=1";
 
             String ssname = TextBoxName.Text;
-            jycode = jycode + "  and tname like '%" + ssname.Replace("'", "''") + "%'";
+            sql = sql + "  and tname like '%" + ssname.Replace("'", "''") + "%'";
 
             int groupId;
             String sGroup = int.TryParse(DropDownListGroup.SelectedValue, out groupId) ? groupId.ToString() : "NULL";
 
-            jycode = jycode + "  and SUR_GROUP=" + sGroup + " ";
+            sql = sql + "  and SUR_GROUP=" + sGroup + " ";
 
 
-            SearchStr = jycode + " order by tname";
+            SearchStr = sql + " order by tname";
 
             BindTeacher();
 

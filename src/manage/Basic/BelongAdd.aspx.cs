@@ -43,11 +43,11 @@ namespace DsmsWebProject.manage.Basic
         protected void ButtonSave_Click(object sender, EventArgs e)
         {
             string BELONGID = TextBoxGroup.Text;
-            string studentName = TextBoxMs.Text;
+            string belongName = TextBoxMs.Text;
             string COLLID = DropDownListColl.SelectedValue;
             string deptid = DropDownListDEPT.SelectedValue;
             string strSql = "insert into belong(belongid,belong,blcoll,deptid,univerid) " +
-                                "values('" + BELONGID.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "','" + COLLID.Replace("'", "''") + "','" + deptid.Replace("'", "''") + "','100')";
+                                "values('" + BELONGID.Replace("'", "''") + "','" + belongName.Replace("'", "''") + "','" + COLLID.Replace("'", "''") + "','" + deptid.Replace("'", "''") + "','100')";
             try
             {
                 SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(strSql) < 0 ? "操作失败!" : "操作成功!");
@@ -89,9 +89,9 @@ namespace DsmsWebProject.manage.Basic
 
             try
             {
-                string HidIdf = HidId.Value;
-                string txtDatef = txtDate.Text;
-                string strSql = "update belong set belong='" + txtDatef.Replace("'", "''") + "'  where belongid='" + HidIdf.Replace("'", "''") + "' ";
+                string strid = HidId.Value;
+                string strname = txtDate.Text;
+                string strSql = "update belong set belong='" + strname.Replace("'", "''") + "'  where belongid='" + strid.Replace("'", "''") + "' ";
                 SqlServerHelper.ExecuteCmd(strSql);
                 BindGroup();
 

@@ -40,9 +40,9 @@ namespace DsmsWebProject.manage.Basic
         }
         protected void ButtonSave_Click(object sender, EventArgs e)
         {
-            string schid = TextBoxGroup.Text;
-            string studentName = TextBoxMs.Text;
-            string strSql = "insert into coll(collid,coll) values('" + schid.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "')";
+            string collid = TextBoxGroup.Text;
+            string collName = TextBoxMs.Text;
+            string strSql = "insert into coll(collid,coll) values('" + collid.Replace("'", "''") + "','" + collName.Replace("'", "''") + "')";
             try
             {
                 SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(strSql) < 0 ? "操作失败!" : "操作成功!");
@@ -71,9 +71,9 @@ namespace DsmsWebProject.manage.Basic
 
             try
             {
-                string HidIdf = HidId.Value;
-                string txtDatef = txtDate.Text;
-                string strSql = "update coll set coll='" + txtDatef.Replace("'", "''") + "'  where collid='" + HidIdf.Replace("'", "''") + "' ";
+                string strid = HidId.Value;
+                string strname = txtDate.Text;
+                string strSql = "update coll set coll='" + strname.Replace("'", "''") + "'  where collid='" + strid.Replace("'", "''") + "' ";
                 SqlServerHelper.ExecuteCmd(strSql);
                 BindGroup();
 

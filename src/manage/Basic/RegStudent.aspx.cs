@@ -86,7 +86,7 @@ namespace DsmsWebProject.manage.Basic
             }
             else { SqlServerHelper.Message(this, "EMAIL输入有误，请重新输入!"); return; }
 
-            string VBK = TextBoxban.Text;
+            string Vclass = TextBoxban.Text;
 
             string COLLID = DropDownListColl.SelectedValue;
             string BELONGID = DropDownListBelong.SelectedValue;
@@ -97,16 +97,16 @@ namespace DsmsWebProject.manage.Basic
             string Vsex = RadioButtonList1.SelectedValue;
 
             string sqlStr = "select count(*) from student where  sid='" + userid.Replace("'", "''") + "'";
-            int a = int.Parse(SqlServerHelper.RunSqlReturn(sqlStr));
+            int count = int.Parse(SqlServerHelper.RunSqlReturn(sqlStr));
 
-            if (a > 0)
+            if (count > 0)
             {
                 SqlServerHelper.Message(this, "登录号有重复，请更换一个登陆号!"); return;
             }
             else if (pwd == pwd1)
             {
                 string strSql = "insert into student(sid,sname,sbelong,sgrade,Vclass,stel,pwd,semail,ssex,scoll) ";
-                strSql = strSql + " values('" + userid.Replace("'", "''") + "','" + userName.Replace("'", "''") + "','" + BELONGID.Replace("'", "''") + "','" + Vnj.Replace("'", "''") + "','" + VBK.Replace("'", "''") + "','" +
+                strSql = strSql + " values('" + userid.Replace("'", "''") + "','" + userName.Replace("'", "''") + "','" + BELONGID.Replace("'", "''") + "','" + Vnj.Replace("'", "''") + "','" + Vclass.Replace("'", "''") + "','" +
                     mtel.Replace("'", "''") + "','" + pwd.Replace("'", "''") + "','" + MEmail.Replace("'", "''") + "','" + Vsex.Replace("'", "''") + "','" + COLLID.Replace("'", "''") + "')";
 
                 try

@@ -128,38 +128,38 @@ namespace DsmsWebProject.manage.Basic
         }
         protected void ButtonSave_Click(object sender, EventArgs e)
         {
-            string xuehao = TextBoxGH.Text;
+            string gh = TextBoxGH.Text;
             string xm = TextBoxName.Text;
             string xb = DropDownListSex.SelectedValue;
             string tel = TextBoxtEL.Text;
             string js = TextBox1.Text;
             string pwd = TextBoxPwd.Text;
-            string banji = DropDownListDEPT.SelectedValue;
+            string dept = DropDownListDEPT.SelectedValue;
             string email = TextBoxEmail.Text;
             string coll =DropDownListColl.SelectedItem.Text;
-            string bj = DropDownListZC.SelectedValue;
+            string zc = DropDownListZC.SelectedValue;
             string bg = TextBoxRoom.Text;
            
             string strsql = "insert into teacher(tid,tname,tsex,tcoll,ttel,temail,tbelong,thonor,taddress,PWD,tdire) ";
-            strsql += "values('" + xuehao.Replace("'", "''") + "','" + xm.Replace("'", "''") + "','" + xb.Replace("'", "''") + "','" + coll.Replace("'", "''") + "','" + tel.Replace("'", "''") + "','" + email.Replace("'", "''") + "','" + banji.Replace("'", "''") + "','" + bj.Replace("'", "''") + "','" + bg.Replace("'", "''") + "','" + pwd.Replace("'", "''") + "','" + js.Replace("'", "''") + "')";
-            int intview = 0;
+            strsql += "values('" + gh.Replace("'", "''") + "','" + xm.Replace("'", "''") + "','" + xb.Replace("'", "''") + "','" + coll.Replace("'", "''") + "','" + tel.Replace("'", "''") + "','" + email.Replace("'", "''") + "','" + dept.Replace("'", "''") + "','" + zc.Replace("'", "''") + "','" + bg.Replace("'", "''") + "','" + pwd.Replace("'", "''") + "','" + js.Replace("'", "''") + "')";
+            int count = 0;
           
             
-           intview = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where tid='" + xuehao.Replace("'", "''") + "'"));
-            if (intview > 0)
+           count = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where tid='" + gh.Replace("'", "''") + "'"));
+            if (count > 0)
             {
 
                 SqlServerHelper.Message(this, "工号重复，请认真审核!");
             }
             else
             {
-                intview = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where tname='" + xm.Replace("'", "''") + "'"));
-                if (intview > 0)
+                count = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where tname='" + xm.Replace("'", "''") + "'"));
+                if (count > 0)
                 {                     
 
                     SqlServerHelper.Message(this, "名字重复，请认真审核!");
                 }
-                if (bj.Equals("-请选择-"))
+                if (zc.Equals("-请选择-"))
                 {
                     SqlServerHelper.Message(this, "请选择科目!");
                     return;
@@ -178,7 +178,7 @@ namespace DsmsWebProject.manage.Basic
                 }
                 finally
                 {
-                    SearchStr = "select * from teacher where tid='" + xuehao.Replace("'", "''") + "'";
+                    SearchStr = "select * from teacher where tid='" + gh.Replace("'", "''") + "'";
                     BindTeacher();
                 }
 

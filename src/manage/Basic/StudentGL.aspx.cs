@@ -60,9 +60,9 @@ namespace DsmsWebProject.manage.Basic
             try
             {
                 string strid = HidId.Value;
-                string strpw = mId.Text;
+                string strsid = mId.Text;
 
-                string strsql = "update student set sid='" + strpw.Replace("'", "''") + "'  where id=" + int.Parse(strid) + " ";
+                string strsql = "update student set sid='" + strsid.Replace("'", "''") + "'  where id=" + int.Parse(strid) + " ";
                 SqlServerHelper.ExecuteCmd(strsql);
                 Bindall();
             }

@@ -69,10 +69,10 @@ namespace DsmsWebProject.manage.Basic
             try
             {
                 string strid = HidId.Value;
-                string strname = DropDownListGroup.SelectedValue;
-                string strgroup = DropDownListJXJ.SelectedValue;   
+                string strgroup = DropDownListGroup.SelectedValue;
+                string struseyes = DropDownListJXJ.SelectedValue;   
                
-                    string strsql = "update Teacher set SUR_GROUP='" + strname.Replace("'", "''") + "',USE_YES='" + strgroup.Replace("'", "''") + "'  where ID=" + int.Parse(strid) + " ";
+                    string strsql = "update Teacher set SUR_GROUP='" + strgroup.Replace("'", "''") + "',USE_YES='" + struseyes.Replace("'", "''") + "'  where ID=" + int.Parse(strid) + " ";
                     SqlServerHelper.ExecuteCmd(strsql);
                     BindTeacher();
 
@@ -124,8 +124,8 @@ namespace DsmsWebProject.manage.Basic
         protected void Button1_Click(object sender, EventArgs e)
         {
             string SearchStr = "select * from teacher where 1=1";
-            string strok = DropDownListDEPT.SelectedValue;
-            SearchStr += " and tbelong='" + strok.Replace("'", "''") + "'";
+            string strdept = DropDownListDEPT.SelectedValue;
+            SearchStr += " and tbelong='" + strdept.Replace("'", "''") + "'";
             string stname = TextBox1.Text;
             if (stname != "" && stname != null)
             {

@@ -54,16 +54,16 @@ namespace DsmsWebProject.manage.Basic
         }
         protected void BtnSmallTypeAdd_Click(object sender, EventArgs e)
         {
-            string fapber = TextBoxScode.Text.Trim().ToUpper();
+            string code = TextBoxScode.Text.Trim().ToUpper();
             string name = TextBoxSdesc.Text.Trim().ToUpper();
             string bz = TextBoxBz0.Text;
-            string leveid = "";
+            string typeCode = "";
             try
             {
-                leveid = DropDownList1.SelectedValue;
+                typeCode = DropDownList1.SelectedValue;
             }
             catch { return; }
-            string strsql = "insert into SPTES_DICTIONARYITEM(TYPECODE,itemcode,ITEMNAME,ITEMDESC) values('" + leveid.Replace("'", "''") + "','" + fapber.Replace("'", "''") + "','" + name.Replace("'", "''") + "','" + bz.Replace("'", "''") + "')";
+            string strsql = "insert into SPTES_DICTIONARYITEM(TYPECODE,itemcode,ITEMNAME,ITEMDESC) values('" + typeCode.Replace("'", "''") + "','" + code.Replace("'", "''") + "','" + name.Replace("'", "''") + "','" + bz.Replace("'", "''") + "')";
             try
             {
                 SqlServerHelper.ExecuteCmd(strsql);
@@ -75,7 +75,7 @@ namespace DsmsWebProject.manage.Basic
 
             finally
             {
-                SearchStr = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE and t.TYPECODE='" + leveid.Replace("'", "''") + "'";
+                SearchStr = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE and t.TYPECODE='" + typeCode.Replace("'", "''") + "'";
                 Bindall();
             }
             
@@ -108,12 +108,12 @@ namespace DsmsWebProject.manage.Basic
             {
                 string strname = mITEMNAME.Text.Trim();
                 string strid = HidId.Value;
-                string strleviid = Hidtypecode.Value;
+                string strtypecode = Hidtypecode.Value;
                 string strbz = mBz.Text.Trim();
                 if (strname != "" && strname != null)
                 {
 
-                    string strsql = "update SPTES_DICTIONARYITEM set itemname='" + strname.Replace("'", "''") + "',ITEMDESC='" + strbz.Replace("'", "''") + "'  where itemcode='" + strid.Replace("'", "''") + "' and  TYPECODE='" + strleviid.Replace("'", "''") + "'";
+                    string strsql = "update SPTES_DICTIONARYITEM set itemname='" + strname.Replace("'", "''") + "',ITEMDESC='" + strbz.Replace("'", "''") + "'  where itemcode='" + strid.Replace("'", "''") + "' and  TYPECODE='" + strtypecode.Replace("'", "''") + "'";
                     try
                     {
                         SqlServerHelper.ExecuteCmd(strsql);
@@ -130,7 +130,7 @@ namespace DsmsWebProject.manage.Basic
                 else
                 {
 
-                    string strsql = "delete SPTES_DICTIONARYITEM where TYPECODE='" + strleviid.Replace("'", "''") + "'  and itemcode='" + strid.Replace("'", "''") + "'";
+                    string strsql = "delete SPTES_DICTIONARYITEM where TYPECODE='" + strtypecode.Replace("'", "''") + "'  and itemcode='" + strid.Replace("'", "''") + "'";
                     try
                     {
                         SqlServerHelper.ExecuteCmd(strsql);
@@ -164,53 +164,53 @@ namespace DsmsWebProject.manage.Basic
         }
         protected void ButtonQry_Click(object sender, EventArgs e)
         {
-            string SearchStr = TextBoxScode.Text.Trim().ToUpper();
-            string SearchStr0 = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE";
+            string itemCode = TextBoxScode.Text.Trim().ToUpper();
+            string SearchStr = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE";
 
          
-            string schoolId = "";
+            string typeCode = "";
             try
             {
-                schoolId = DropDownList1.SelectedValue;
+                typeCode = DropDownList1.SelectedValue;
             }
             catch { }
           
-            if (schoolId != "" && schoolId != null)
+            if (typeCode != "" && typeCode != null)
             {
-                SearchStr0 += "  and t.TYPECODE like '%" + schoolId.Replace("'", "''") + "%'";
+                SearchStr += "  and t.TYPECODE like '%" + typeCode.Replace("'", "''") + "%'";
             }
             if (TextBoxScode.Text != "" && TextBoxScode.Text != null)
             {
-                SearchStr0 += "  and t.itemcode like '%" + SearchStr.Replace("'", "''") + "%'";
+                SearchStr += "  and t.itemcode like '%" + itemCode.Replace("'", "''") + "%'";
             }
             string txtName = TextBoxSdesc.Text.Trim();
             if (TextBoxSdesc.Text != "" && TextBoxSdesc.Text != null)
             {
-                SearchStr0 += "  and t.itemname like '%" + txtName.Replace("'", "''") + "%'";
+                SearchStr += "  and t.itemname like '%" + txtName.Replace("'", "''") + "%'";
             }
 
 
-            this.SearchStr = SearchStr0;
+            this.SearchStr = SearchStr;
             Bindall();
         }
 
         protected void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string SearchStr0 = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE";
-            string schoolId = "";
+            string SearchStr = "select t.*,y.TYPENAME from SPTES_DICTIONARYITEM t,SPTES_DICTIONARYTYPE y where y.TYPECODE=t.TYPECODE";
+            string typeCode = "";
             try
             {
-                schoolId = DropDownList1.SelectedValue;
+                typeCode = DropDownList1.SelectedValue;
             }
             catch
             { }
-            if (schoolId != "" && schoolId != null)
+            if (typeCode != "" && typeCode != null)
             {
-                SearchStr0 += "  and t.TYPECODE like '%" + schoolId.Replace("'", "''") + "%'";
+                SearchStr += "  and t.TYPECODE like '%" + typeCode.Replace("'", "''") + "%'";
             }
         
 
-            this.SearchStr = SearchStr0;
+            this.SearchStr = SearchStr;
             Bindall();
         }
     }

@@ -40,10 +40,10 @@ namespace DsmsWebProject.manage.Basic
         }
         protected void ButtonSave_Click(object sender, EventArgs e)
         {
-            string schid = TextBoxGroup.Text;
-            string studentName = TextBoxMs.Text;
+            string deptid = TextBoxGroup.Text;
+            string deptName = TextBoxMs.Text;
             string coll = DropDownListColl.SelectedValue;
-            string strSql = "insert into department(deptid,dept,collid,univerid) values('" + schid.Replace("'", "''") + "','" + studentName.Replace("'", "''") + "','" + coll.Replace("'", "''") + "','100')";
+            string strSql = "insert into department(deptid,dept,collid,univerid) values('" + deptid.Replace("'", "''") + "','" + deptName.Replace("'", "''") + "','" + coll.Replace("'", "''") + "','100')";
             try
             {
                 SqlServerHelper.Message(this, SqlServerHelper.ExecuteCmd(strSql) < 0 ? "操作失败!" : "操作成功!");
@@ -79,9 +79,9 @@ namespace DsmsWebProject.manage.Basic
 
             try
             {
-                string HidIdf = HidId.Value;
-                string txtDatef = txtDate.Text;
-                string strSql = "update department set dept='" + txtDatef.Replace("'", "''") + "'  where deptid='" + HidIdf.Replace("'", "''") + "' ";
+                string strid = HidId.Value;
+                string strname = txtDate.Text;
+                string strSql = "update department set dept='" + strname.Replace("'", "''") + "'  where deptid='" + strid.Replace("'", "''") + "' ";
                 SqlServerHelper.ExecuteCmd(strSql);
                 BindGroup();
 

@@ -80,9 +80,9 @@ namespace DsmsWebProject
                     }
                     else
                     { 
-                       string SQl= "update empinfo set password='" + sqlNewPassword + "' where password='" + sqlOldPassword + "' and empno=0"+Session["flash_userno"].ToString();
+                       string sql= "update empinfo set password='" + sqlNewPassword + "' where password='" + sqlOldPassword + "' and empno=0"+Session["flash_userno"].ToString();
 
-                       int result = dbHelper.executeSQL(SQl);
+                       int result = dbHelper.executeSQL(sql);
 
                         if (result < 1)
                         {

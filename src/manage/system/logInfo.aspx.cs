@@ -84,10 +84,10 @@ namespace DsmsWebProject.manage.system
         //系统日志管理 删除: 
         protected void JQGrid_SysLog_RowDeleting(object sender, JQGridRowDeleteEventArgs e)
         {
-            string[] arr1 = e.RowKey.Split(',');
-            for (int i = 0; i < arr1.Length; i++)
+            string[] arr = e.RowKey.Split(',');
+            for (int i = 0; i < arr.Length; i++)
             {
-                string sqlstr = "delete sysLogInfo where " + primaryKeyName + "='" + arr1[i].Replace("'", "''") + "'";
+                string sqlstr = "delete sysLogInfo where " + primaryKeyName + "='" + arr[i].Replace("'", "''") + "'";
                 dbHelper.executeSQL(sqlstr);
             }
         }
