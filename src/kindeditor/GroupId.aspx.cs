@@ -99,13 +99,7 @@ namespace kindeditor
             
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                HyperLink hlBillNo;
-                ImageButton imCheck;
-                hlBillNo = (HyperLink)e.Row.FindControl("hlBillNo");
-                imCheck = (ImageButton)e.Row.FindControl("btnCheck");
-                DataRowView dr = (DataRowView)e.Row.DataItem;
-                HiddenField hidId = (HiddenField)e.Row.FindControl("HidId");
-                String str = hidId.Value.ToString();
+                ImageButton imCheck = (ImageButton)e.Row.FindControl("btnCheck");
 
                 // 设置图片
                 imCheck.ImageUrl = "~/manage/images/success.gif";

@@ -53,12 +53,9 @@ namespace kindeditor
 
         private void BindKm()
         {
-            string strsql;
-            DataTable dt;
+            string strsql = "select * from SPTES_DICTIONARYITEM where TYPECODE='SUB'";
 
-            strsql = "select * from SPTES_DICTIONARYITEM where TYPECODE='SUB'";
-
-            dt = SqlServerHelper.GetDataTable(strsql);
+            DataTable dt = SqlServerHelper.GetDataTable(strsql);
 
             DropDownListKm.DataValueField = "itemcode";
             DropDownListKm.DataTextField = "ITEMNAME";
@@ -80,7 +77,6 @@ namespace kindeditor
             HiddenField hidId = (HiddenField)GridView1.Rows[e.NewSelectedIndex].FindControl("HidId");
             TextBox mDate = (TextBox)GridView1.Rows[e.NewSelectedIndex].FindControl("mDate");
             DropDownList jsx = (DropDownList)GridView1.Rows[e.NewSelectedIndex].FindControl("DropDownListJXJ");
-            DropDownList DropDownListKM = (DropDownList)GridView1.Rows[e.NewSelectedIndex].FindControl("DropDownList1");
             try
             {
 
@@ -112,13 +108,7 @@ namespace kindeditor
 
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                HyperLink hlBillNo;
-                ImageButton imCheck;
-                hlBillNo = (HyperLink)e.Row.FindControl("hlBillNo");
-                imCheck = (ImageButton)e.Row.FindControl("btnCheck");
-                DataRowView dr = (DataRowView)e.Row.DataItem;
-                HiddenField hidId = (HiddenField)e.Row.FindControl("HidId");
-                String str = hidId.Value.ToString();
+                ImageButton imCheck = (ImageButton)e.Row.FindControl("btnCheck");
 
                 // 设置图片
                 imCheck.ImageUrl = "~/Images/good.gif";
@@ -183,10 +173,8 @@ namespace kindeditor
             sql = "insert into teacher(GH,tname,sex,SUR_GROUP,PWD,subject,EMAIL,KM) values('" + Number.Replace("'", "''") + "','" + SName.Replace("'", "''") + "','" + SSex.Replace("'", "''") + "'," + SGROUP + ",'" + SPwd.Replace("'", "''") + "','" + SSubject.Replace("'", "''") + "','" + SEmail.Replace("'", "''") + "','" + SSubN.Replace("'", "''") + "')";
 
 
-            int i = 0;
-
             //审核该老师是否已经存在
-            i = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where GH='" + Number.Replace("'", "''") + "'"));
+            int i = int.Parse(SqlServerHelper.RunSqlReturn("select count(*) from teacher where GH='" + Number.Replace("'", "''") + "'"));
             if (i > 0)
             {
                 SqlServerHelper.Message(this, "手机号重复，请认真审核!");

@@ -104,7 +104,7 @@ namespace kindeditor
             }
             catch (Exception ex)
             {
-                string errorMessage = ex.Message.ToString();
+                string errorMessage = ex.Message;
 
 
             }

@@ -32,8 +32,7 @@ namespace DsmsWebProject.manage.Basic
         }
         private void BindGroup()
         {
-            string strSql = "";
-            strSql = "select t.ID,t.GROUPNAME from USER_GROUP t ";
+            string strSql = "select t.ID,t.GROUPNAME from USER_GROUP t ";
             DataSet objDataSet = SqlServerHelper.GetDataSet(strSql);
             DropDownListGroup.DataTextField = "GROUPNAME";
             DropDownListGroup.DataValueField = "ID";
@@ -58,7 +57,7 @@ namespace DsmsWebProject.manage.Basic
         }
         private void BindGroupMenu()
         {
-            string strSql = "select * from groupmenu where groupid ='" + DropDownListGroup.SelectedValue.ToString().Replace("'", "''") + "'";
+            string strSql = "select * from groupmenu where groupid ='" + DropDownListGroup.SelectedValue.Replace("'", "''") + "'";
             DataSet objDataSet = SqlServerHelper.GetDataSet(strSql);
             DataView dv = objDataSet.Tables[0].DefaultView;
             GridView2.DataSource = dv;
@@ -67,12 +66,12 @@ namespace DsmsWebProject.manage.Basic
         protected void ButtonYan_Click(object sender, EventArgs e)
         {
             BindGroupMenu();
-            string Vtype = DropDownListType.SelectedValue.ToString();
+            string Vtype = DropDownListType.SelectedValue;
             BindMenu2(Vtype);
         }
         protected void UserLic_Click(object sender, EventArgs e)
         {
-            CheckBox selectCB = new CheckBox();
+            CheckBox selectCB;
             for (int i = 0; i <= this.GridView1.Rows.Count - 1; i++)
             {
                 string strSql = "";
@@ -80,7 +79,7 @@ namespace DsmsWebProject.manage.Basic
 
                 if (selectCB.Checked)
                 {
-                    string GroupID = DropDownListGroup.SelectedValue.ToString();
+                    string GroupID = DropDownListGroup.SelectedValue;
                     string AUTHORITYID = GridView1.Rows[i].Cells[4].Text;//menuid
                     string AUTHORITYNAME = GridView1.Rows[i].Cells[1].Text;
                     string WEBURL = GridView1.Rows[i].Cells[2].Text;
@@ -116,7 +115,7 @@ namespace DsmsWebProject.manage.Basic
         }
         private void CheckNone_G1()
         {
-            CheckBox selectCB = new CheckBox();
+            CheckBox selectCB;
             for (int i = 0; i <= this.GridView1.Rows.Count - 1; i++)
             {
                 selectCB = (CheckBox)this.GridView1.Rows[i].Cells[0].FindControl("mCk1");
@@ -128,8 +127,8 @@ namespace DsmsWebProject.manage.Basic
         }
         protected void CancleLic_Click(object sender, EventArgs e)
         {
-            CheckBox selectCB = new CheckBox();
-            string GroupID = DropDownListGroup.SelectedValue.ToString();
+            CheckBox selectCB;
+            string GroupID = DropDownListGroup.SelectedValue;
             for (int i = 0; i <= this.GridView2.Rows.Count - 1; i++)
             {
                 string strSql = "";
@@ -158,7 +157,7 @@ namespace DsmsWebProject.manage.Basic
         }
         private void CheckNone_G2()
         {
-            CheckBox selectCB = new CheckBox();
+            CheckBox selectCB;
             for (int i = 0; i <= this.GridView2.Rows.Count - 1; i++)
             {
                 selectCB = (CheckBox)this.GridView2.Rows[i].Cells[0].FindControl("mCk2");

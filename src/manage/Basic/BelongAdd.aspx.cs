@@ -105,11 +105,7 @@ namespace DsmsWebProject.manage.Basic
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                HyperLink hlName = (HyperLink)e.Row.FindControl("hlBillNo");
                 ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
-                DataRowView drv = (DataRowView)e.Row.DataItem;
-                HiddenField HidId = (HiddenField)e.Row.FindControl("HidId");
-                string SaleCode = HidId.Value.ToString();
                 btnCheck.ImageUrl = "~/manage/images/success.gif";
             }
         }

@@ -85,14 +85,6 @@ namespace DsmsWebProject.manage.Basic
         }
         protected void GridView1_RowDataBound(object sender, System.Web.UI.WebControls.GridViewRowEventArgs e)
         {
-            if (e.Row.RowType == DataControlRowType.DataRow)
-            {
-                HyperLink hlName = (HyperLink)e.Row.FindControl("hlBillNo");
-                ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
-                DataRowView drv = (DataRowView)e.Row.DataItem;
-                HiddenField HidId = (HiddenField)e.Row.FindControl("HidId");
-                string SaleCode = HidId.Value.ToString();
-            }
         }
     }
 }

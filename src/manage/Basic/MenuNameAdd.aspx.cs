@@ -44,7 +44,6 @@ namespace DsmsWebProject.manage.Basic
         {
             string MenuName = TextBoxMenuName.Text;
             string WEBURL = TextBoxUrl.Text;         
-            string Vtype = DropDownList1.SelectedValue;
             string typeid = DropDownListlM.SelectedValue;
             string englishname = TextBoxEng.Text;
             string engtype=MunuFun(typeid);//记录类型英文便于2个不同系统调用

@@ -75,7 +75,6 @@ namespace DsmsWebProject.manage.Basic
             HiddenField HidId = (HiddenField)GridView1.Rows[e.NewSelectedIndex].FindControl("HidId");
             TextBox mDate = (TextBox)GridView1.Rows[e.NewSelectedIndex].FindControl("mDate");
             DropDownList DropDownListJXJ = (DropDownList)GridView1.Rows[e.NewSelectedIndex].FindControl("DropDownListJXJ");
-            DropDownList DropDownList1 = (DropDownList)GridView1.Rows[e.NewSelectedIndex].FindControl("DropDownList1");
           
         
             try
@@ -106,15 +105,6 @@ namespace DsmsWebProject.manage.Basic
         }
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            if (e.Row.RowType == DataControlRowType.DataRow)
-            {
-                HyperLink hlBillNo = (HyperLink)e.Row.FindControl("hlBillNo");
-                ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
-                System.Data.DataRowView myRow = (System.Data.DataRowView)e.Row.DataItem;
-
-                HiddenField m_ID = (HiddenField)e.Row.FindControl("HidId");
-                string strId = m_ID.Value.ToString();
-            }
         }
         public DataSet ddlbindRole()
         {

@@ -75,12 +75,7 @@ namespace DsmsWebProject.manage.Basic
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                HyperLink hlBillNo = (HyperLink)e.Row.FindControl("hlBillNo");
                 ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
-                System.Data.DataRowView myRow = (System.Data.DataRowView)e.Row.DataItem;
-
-                HiddenField m_ID = (HiddenField)e.Row.FindControl("HidId");
-                string strId = m_ID.Value.ToString();
                 btnCheck.ImageUrl = "~/manage/images/success.gif";
             }
         }
@@ -131,7 +126,7 @@ namespace DsmsWebProject.manage.Basic
             }
             catch (Exception ex)
             {
-                string msg = ex.Message.ToString();
+                string msg = ex.Message;
             }
             finally
             {

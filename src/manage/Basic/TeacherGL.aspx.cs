@@ -50,7 +50,7 @@ namespace DsmsWebProject.manage.Basic
             {
                 DropDownList DropDownListGroup = (DropDownList)gvr.FindControl("DropDownListGroup");
                 HiddenField HidGRoup = (HiddenField)gvr.FindControl("HidGRoup");
-                string HidGRoups = HidGRoup.Value.ToString();
+                string HidGRoups = HidGRoup.Value;
 
                 string strsql = "select * from USER_GROUP  ";
                 DataTable dt = SqlServerHelper.GetDataTable(strsql);
@@ -89,16 +89,8 @@ namespace DsmsWebProject.manage.Basic
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                HyperLink hlBillNo = (HyperLink)e.Row.FindControl("hlBillNo");
-                ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
-                System.Data.DataRowView myRow = (System.Data.DataRowView)e.Row.DataItem;
-
-                HiddenField m_ID = (HiddenField)e.Row.FindControl("HidId");
-                string strId = m_ID.Value.ToString();
-
-                
                 HiddenField HidGRoup = (HiddenField)e.Row.FindControl("HidGRoup");
-                string strHidGRoup = HidGRoup.Value.ToString();
+                string strHidGRoup = HidGRoup.Value;
 
 
                 DropDownList mDropChild = (DropDownList)e.Row.FindControl("DropDownListGroup");

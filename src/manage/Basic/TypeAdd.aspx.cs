@@ -152,15 +152,6 @@ namespace DsmsWebProject.manage.Basic
         }
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            if (e.Row.RowType == DataControlRowType.DataRow)
-            {
-                HyperLink hlBillNo = (HyperLink)e.Row.FindControl("hlBillNo");
-                ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
-                System.Data.DataRowView myRow = (System.Data.DataRowView)e.Row.DataItem;
-
-                HiddenField m_ID = (HiddenField)e.Row.FindControl("HidId");
-                string strId = m_ID.Value.ToString();
-            }
         }
         protected void ButtonQry_Click(object sender, EventArgs e)
         {

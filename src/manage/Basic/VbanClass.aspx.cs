@@ -36,7 +36,6 @@ namespace DsmsWebProject.manage.Basic
             string classid = TextBoxGroup.Text;
             string classname = TextBoxMs.Text;
             string blbelong = DropDownListBelong.SelectedValue;
-            string schoolId = DropDownListDEPT.SelectedValue;
             string strsql = "insert into myclass(classid,className,blbelong,univerid) values('" + classid.Replace("'", "''") + "','" + classname.Replace("'", "''") + "','" + blbelong.Replace("'", "''") + "','100')";
             try
             {
@@ -99,12 +98,7 @@ namespace DsmsWebProject.manage.Basic
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                HyperLink hlBillNo = (HyperLink)e.Row.FindControl("hlBillNo");
                 ImageButton btnCheck = (ImageButton)e.Row.FindControl("btnCheck");
-                System.Data.DataRowView myRow = (System.Data.DataRowView)e.Row.DataItem;
-
-                HiddenField m_ID = (HiddenField)e.Row.FindControl("HidId");
-                string strId = m_ID.Value.ToString();
                 btnCheck.ImageUrl = "~/manage/images/success.gif";
             }
         }

@@ -11,7 +11,7 @@ namespace DsmsWebProject.manage.dept
         protected System.Web.UI.HtmlControls.HtmlInputText deptNo;
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request["deptNo"] != null) deptNo.Value = Request["deptNo"].ToString();
+            if (Request["deptNo"] != null) deptNo.Value = Request["deptNo"];
         }
     }
 }

@@ -9,8 +9,8 @@ namespace DsmsWebProject.manage.dept
     {
         public void ProcessRequest(HttpContext context)
         {
-            string deptNo = (context.Request["deptNo"] != null) ? context.Request["deptNo"].ToString() : "";
-            string fnc = (context.Request["fnc"] != null) ? context.Request["fnc"].ToString() : "";
+            string deptNo = (context.Request["deptNo"] != null) ? context.Request["deptNo"] : "";
+            string fnc = (context.Request["fnc"] != null) ? context.Request["fnc"] : "";
             if (fnc == "" || deptNo=="" || !System.Text.RegularExpressions.Regex.IsMatch(deptNo, "^[0-9]+$"))
             {
                 context.Response.ContentType = "text/plain";
@@ -62,12 +62,11 @@ namespace DsmsWebProject.manage.dept
                     break;
 
                 case "del":
-                    string imgUrl = (context.Request["imgUrl"] != null) ? context.Request["imgUrl"].ToString() : "";
-                    string imgInfo = imgUrl;
-                    strSql = "delete deptImgInfo where deptNo=0" + deptNo + " and imgUrl='" + imgInfo.Replace("'", "''") + "'";
+                    string imgUrl = (context.Request["imgUrl"] != null) ? context.Request["imgUrl"] : "";
+                    strSql = "delete deptImgInfo where deptNo=0" + deptNo + " and imgUrl='" + imgUrl.Replace("'", "''") + "'";
                     if (dh.executeSQL(strSql) > 0)
                     {
-                        System.IO.File.Delete(context.Server.MapPath(imgInfo));
+                        System.IO.File.Delete(context.Server.MapPath(imgUrl));
                         strSql = "ok";
                     }
                     else

@@ -88,8 +88,7 @@ namespace DsmsWebProject.manage.student
         }
         protected void BindJQGridData()
         {
-            DataTable dt = new DataTable();
-            dt = dbHelper.getDataTable("select * from studentInfo where studentNo>0 and status=1 order by deptNo,empNo,studentNo");
+            DataTable dt = dbHelper.getDataTable("select * from studentInfo where studentNo>0 and status=1 order by deptNo,empNo,studentNo");
 
             JQGrid.DataSource = dt;
             JQGrid.DataBind();
@@ -108,7 +107,7 @@ namespace DsmsWebProject.manage.student
             string strValue = "", strField = "";
             for (int i = 0; i < e.RowData.AllKeys.Length; i++)
             {
-                string keyName = e.RowData.Keys[i].ToString().ToLower();
+                string keyName = e.RowData.Keys[i].ToLower();
                 string keyValue = e.RowData[i].ToString();
                 if (keyName.ToLower() == "oper" || keyName.ToLower() == "id")
                 {
@@ -138,7 +137,7 @@ namespace DsmsWebProject.manage.student
             int i = 0;
             while (i < e.RowData.AllKeys.Length)
             {
-                string keyName = e.RowData.Keys[i].ToString().ToLower();
+                string keyName = e.RowData.Keys[i].ToLower();
                 string keyValue = e.RowData[i].ToString();
                 if (keyName.ToLower() == "studentno" || keyName.ToLower() == "id" || !IsColumnName(keyName))
                 {

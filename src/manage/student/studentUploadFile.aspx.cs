@@ -15,7 +15,7 @@ namespace DsmsWebProject.manage.student
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request["studentNo"] != null) studentNo.Value = Request["studentNo"].ToString();
+            if (Request["studentNo"] != null) studentNo.Value = Request["studentNo"];
         }
     }
 }

@@ -74,8 +74,7 @@ namespace DsmsWebProject.manage.system
         }
         protected void BindJQGridData(string BindSQL)
         {
-            DataTable dt = new DataTable();
-            dt = dbHelper.getDataTable(BindSQL);
+            DataTable dt = dbHelper.getDataTable(BindSQL);
 
             JQGrid_CodeRef.DataSource = dt;
             JQGrid_CodeRef.DataBind();
@@ -90,8 +89,8 @@ namespace DsmsWebProject.manage.system
             string strValue = "", strField = "";
             for (int i = 0; i < e.RowData.AllKeys.Length; i++)
             {
-                string keyName = e.RowData.Keys[i].ToString().ToLower();
-                string keyValue = e.RowData[i].ToString().ToLower();
+                string keyName = e.RowData.Keys[i].ToLower();
+                string keyValue = e.RowData[i].ToLower();
                 if (keyName.ToLower() == "oper" || keyName.ToLower() == "id")
                 {
                     continue;
@@ -122,8 +121,8 @@ namespace DsmsWebProject.manage.system
             int i = 0;
             while (i < e.RowData.AllKeys.Length)
             {
-                string keyName = e.RowData.Keys[i].ToString().ToLower();
-                string keyValue = e.RowData[i].ToString().ToLower();
+                string keyName = e.RowData.Keys[i].ToLower();
+                string keyValue = e.RowData[i].ToLower();
                 if (keyName.ToLower() == primaryKeyName.ToLower() || keyName.ToLower() == "id" || !IsColumnName(keyName))
                 {
                     i = i + 1;

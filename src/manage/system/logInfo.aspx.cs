@@ -72,8 +72,7 @@ namespace DsmsWebProject.manage.system
         }
         protected void BindJQGridData(string BindSQL)
         {
-            DataTable dt = new DataTable();
-            dt = dbHelper.getDataTable(BindSQL);
+            DataTable dt = dbHelper.getDataTable(BindSQL);
 
             JQGrid_SysLog.DataSource = dt;
             JQGrid_SysLog.DataBind();

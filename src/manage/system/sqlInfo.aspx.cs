@@ -32,7 +32,7 @@ namespace DsmsWebProject.manage.system
             GetGrantSettings();
 
             string strSQL = "";
-            if (Request["select"] != null) strSQL = Request["select"].ToString();
+            if (Request["select"] != null) strSQL = Request["select"];
 
             // Only a query runs here: a statement that starts with select and holds no word that writes or runs other code.
             if (strSQL != "" && !Regex.IsMatch(strSQL, @"^\s*select\b(?!.*\b(insert|update|delete|merge|truncate|drop|alter|create|into|exec|execute|grant|revoke|deny)\b)", RegexOptions.IgnoreCase | RegexOptions.Singleline))
@@ -75,7 +75,7 @@ namespace DsmsWebProject.manage.system
             if (dt.Rows.Count < 1)
             {
                 JQGrid_SQL.Visible = false;
-                shMsg.InnerHtml = dbHelper.error.ToString();
+                shMsg.InnerHtml = dbHelper.error;
             }
             else
             {

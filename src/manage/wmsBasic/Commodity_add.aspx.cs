@@ -51,15 +51,15 @@ namespace DsmsWebProject.manage.wmsBasic
         }
         protected void Button1_Click(object sender, EventArgs e)
         {
-            string CommodityName = this.CommodityName.Text.ToString();
-            string ShortName = this.ShortName.Text.ToString();
-            string ProducePlace = this.ProducePlace.Text.ToString();
-            string Unit = this.Unit.Text.ToString();
-            string Specs = this.Specs.Text.ToString();
-            string PassNumber = this.PassNumber.Text.ToString();
-            string PassList = this.PassList.Text.ToString();
-            string CompanyId = this.CompanyId.Text.ToString();
-            string Remark = this.Remark.Text.ToString();
+            string CommodityName = this.CommodityName.Text;
+            string ShortName = this.ShortName.Text;
+            string ProducePlace = this.ProducePlace.Text;
+            string Unit = this.Unit.Text;
+            string Specs = this.Specs.Text;
+            string PassNumber = this.PassNumber.Text;
+            string PassList = this.PassList.Text;
+            string CompanyId = this.CompanyId.Text;
+            string Remark = this.Remark.Text;
             string Username = Convert.ToString(Session["username"]);
             string AddTime = Convert.ToString(System.DateTime.Now);
 
