@@ -78,13 +78,13 @@ namespace DsmsWebProject.manage.student
             carTypeList_Edit.DataSource = bak_dt; carTypeList_Edit.DataBind();
 
             //部门
-            DataTable dt3 = dbHelper.getDataTable("select deptNo codeValue,deptName codeName from deptInfo where deptNo>0 and status=1 order by deptNo,deptName");
-            deptNoList_Edit.DataSource = dt3; deptNoList_Edit.DataBind();
+            DataTable dept_dt = dbHelper.getDataTable("select deptNo codeValue,deptName codeName from deptInfo where deptNo>0 and status=1 order by deptNo,deptName");
+            deptNoList_Edit.DataSource = dept_dt; deptNoList_Edit.DataBind();
 
 
             //员工
-            DataTable dt4 = dbHelper.getDataTable("select empNo codeValue,empName codeName from empInfo where empNo>0 and status=1 and granttype<32768 order by empNo,empName");
-            empNoList_Edit.DataSource = dt4; empNoList_Edit.DataBind();
+            DataTable emp_dt = dbHelper.getDataTable("select empNo codeValue,empName codeName from empInfo where empNo>0 and status=1 and granttype<32768 order by empNo,empName");
+            empNoList_Edit.DataSource = emp_dt; empNoList_Edit.DataBind();
         }
         protected void BindJQGridData()
         {
