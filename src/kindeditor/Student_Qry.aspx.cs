@@ -102,7 +102,7 @@ namespace kindeditor
                 Response.Write(stringWrite.ToString());
                 Response.End();
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException))
             {
                 string errorMessage = ex.Message;
 

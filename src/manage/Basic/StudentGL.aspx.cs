@@ -124,7 +124,7 @@ namespace DsmsWebProject.manage.Basic
                 Response.Write(sw.ToString());
                 Response.End();
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException))
             {
                 string msg = ex.Message;
             }
